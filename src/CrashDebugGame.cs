@@ -1,0 +1,53 @@
+#region Using Statements
+using System;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+
+#endregion
+
+namespace AvatarWrapper
+{
+    public class CrashDebugGame : Game
+    {
+        private SpriteBatch spriteBatch;
+        private SpriteFont font;
+        private readonly Exception exception;
+
+        public CrashDebugGame(Exception exception)
+        {
+            this.exception = exception;
+            var g = new GraphicsDeviceManager(this);
+            g.PreferredBackBufferWidth = 1280;
+            g.PreferredBackBufferHeight = 720;
+            Content.RootDirectory = "Content";
+        }
+
+        protected override void LoadContent()
+        {
+            font = Content.Load<SpriteFont>("Fonts\\CrashFont");
+            spriteBatch = new SpriteBatch(GraphicsDevice);
+        }
+
+        protected override void Update(GameTime gameTime)
+        {
+            if (GamePad.GetState(PlayerIndex.One).Buttons.Back == ButtonState.Pressed)
+                Exit();
+        }
+
+        protected override void Draw(GameTime gameTime)
+        {
+            GraphicsDevice.Clear(Color.Black);
+
+            spriteBatch.Begin();
+            spriteBatch.DrawString(font, "", new Vector2(100, 80), Color.White);
+            spriteBatch.DrawString(font, "**** CRASH LOG ****", new Vector2(100, 100), Color.White);
+            spriteBatch.DrawString(font, "Press Back to Exit", new Vector2(100, 120), Color.White);
+            spriteBatch.DrawString(font, string.Format("Exception: {0}", exception.Message), new Vector2(100, 140), Color.White);
+            spriteBatch.DrawString(font, string.Format("Stack Trace:\n{0}", exception.StackTrace), new Vector2(100, 160), Color.White);
+            spriteBatch.End();
+
+            base.Draw(gameTime);
+        }
+    }
+}
