@@ -100,7 +100,7 @@ namespace AvatarWrapper
             font = ScreenManager.Font;
 
             //create list of credits
-            FileStream fs = File.OpenRead(Content.RootDirectory + "\\Credits.txt");
+            FileStream fs = File.OpenRead(Path.Combine(Content.RootDirectory, "Credits.txt"));
             StreamReader sw = new StreamReader(fs);
             string creditdata = sw.ReadToEnd();
             sw.Close();

@@ -40,7 +40,7 @@ namespace AvatarWrapper
 
             // Slides are loaded by file name without extension, in the order Directory.GetFiles
             // returns them.
-            var files = Directory.GetFiles(Content.RootDirectory + "\\GameplayIntro");
+            var files = Directory.GetFiles(Path.Combine(Content.RootDirectory, "GameplayIntro"));
             introScreens = new Texture2D[files.Length];
             for (int ix = 0; ix < files.Length; ix++)
             {

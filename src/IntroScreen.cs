@@ -28,7 +28,7 @@ namespace AvatarWrapper
 		public override void LoadContent()
 		{
 			base.LoadContent();
-			string[] dirs = Directory.GetFiles(Content.RootDirectory + "\\Intro");
+			string[] dirs = Directory.GetFiles(Path.Combine(Content.RootDirectory, "Intro"));
 			introScreens = new Texture2D[dirs.Length];
 
 			for (int i = 0; i < dirs.Length; i++)

@@ -9,11 +9,7 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 using System.IO;
-using BEPUphysicsDrawer.Collidables;
-using Animation_DLC;
-using SkinnedModelUtilities;
 
-using BEPUphysicsDrawer.Text;
 #endregion
 
 namespace AvatarWrapper
@@ -283,7 +279,7 @@ namespace AvatarWrapper
         }
         public static void Load()
         {
-            if (StorageComponent.GetStorageState() == StorageState.Selected)
+            if (StorageComponent.GetStorageState() == StorageDeviceState.Selected)
             {
                 using (StorageContainer container = StorageComponent.GetStorageDevice().OpenContainer("TMGFMM - Data"))
                 {

@@ -48,6 +48,7 @@ namespace AvatarWrapper
             Components.Add(new TellAFriendComponent(this));
             Components.Add(new BuyMeComponent(this));
             Components.Add(new RumbleComponent(this));
+            Components.Add(new SoundComponent(this));
 
             StorageComponent.OnCancel += (gonCancel, OnCancel) =>
             {

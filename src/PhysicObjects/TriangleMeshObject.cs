@@ -5,6 +5,7 @@
 using System.Collections.Generic;
 
 using JigLibX.Physics;
+using JigLibX.Collision;
 
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
