@@ -1,0 +1,75 @@
+// Stand-in for XNA Framework 3.1 (Microsoft.Xna.Framework): Rectangle.
+using System;
+
+namespace Microsoft.Xna.Framework
+{
+    /// <summary>An integer rectangle: X, Y is the top-left corner; Right and Bottom are exclusive.</summary>
+    [Serializable]
+    public struct Rectangle : IEquatable<Rectangle>
+    {
+        public int X;
+        public int Y;
+        public int Width;
+        public int Height;
+
+        public Rectangle(int x, int y, int width, int height) { X = x; Y = y; Width = width; Height = height; }
+
+        public static Rectangle Empty { get { return new Rectangle(); } }
+
+        public int Left { get { return X; } }
+        public int Right { get { return X + Width; } }
+        public int Top { get { return Y; } }
+        public int Bottom { get { return Y + Height; } }
+
+        public Point Location
+        {
+            get { return new Point(X, Y); }
+            set { X = value.X; Y = value.Y; }
+        }
+
+        public Point Center { get { return new Point(X + Width / 2, Y + Height / 2); } }
+
+        public bool Contains(int x, int y) { return x >= X && x < X + Width && y >= Y && y < Y + Height; }
+
+        public bool Contains(Point value) { return Contains(value.X, value.Y); }
+
+        public bool Contains(Rectangle value)
+        {
+            return value.X >= X && value.Right <= Right && value.Y >= Y && value.Bottom <= Bottom;
+        }
+
+        public bool Intersects(Rectangle value)
+        {
+            return value.X < Right && X < value.Right && value.Y < Bottom && Y < value.Bottom;
+        }
+
+        /// <summary>Grows the rectangle by the amounts on every side (keeping its center).</summary>
+        public void Inflate(int horizontalAmount, int verticalAmount)
+        {
+            X -= horizontalAmount;
+            Y -= verticalAmount;
+            Width += horizontalAmount * 2;
+            Height += verticalAmount * 2;
+        }
+
+        public void Offset(int offsetX, int offsetY) { X += offsetX; Y += offsetY; }
+
+        public void Offset(Point amount) { Offset(amount.X, amount.Y); }
+
+        public static bool operator ==(Rectangle a, Rectangle b)
+        {
+            return a.X == b.X && a.Y == b.Y && a.Width == b.Width && a.Height == b.Height;
+        }
+
+        public static bool operator !=(Rectangle a, Rectangle b) { return !(a == b); }
+
+        public bool Equals(Rectangle other) { return this == other; }
+        public override bool Equals(object obj) { return obj is Rectangle && this == (Rectangle)obj; }
+        public override int GetHashCode() { return HashCode.Combine(X, Y, Width, Height); }
+
+        public override string ToString()
+        {
+            return "{X:" + X + " Y:" + Y + " Width:" + Width + " Height:" + Height + "}";
+        }
+    }
+}
