@@ -49,7 +49,7 @@ namespace AvatarWrapper
             AirTime += (gameTime.ElapsedGameTime.TotalMilliseconds * 0.0625) * airTimeVel;
             GrindTime += (gameTime.ElapsedGameTime.TotalMilliseconds * 0.0625) * grindTimeVel * 2.5;
             
-            TimeSinceGrind += gameTime.TotalGameTime.Milliseconds;
+            TimeSinceGrind += (int)gameTime.ElapsedGameTime.TotalMilliseconds;
         }
     }
 }

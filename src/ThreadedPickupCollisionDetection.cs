@@ -59,22 +59,23 @@ namespace AvatarWrapper
 
         public static void StartThread()
         {
-            //If we're running the thread right now, well restart it instead!
+            //If the thread is running, wake it to end and wait for it (after SetData: it reads the data once more)
             if (isThreadAlive)
             {
                 isThreadAlive = false;
                 Kill = true;
-                thread.Abort();
-                Thread.Sleep(10);
+                Thread oldThread = thread;
+                Event.Set();
+                oldThread.Join();
                 thread = null;
             }
 
             //Continue starting the thread normally
             thread = new Thread(new ThreadStart(ThreadUpdate));
             thread.IsBackground = true;
+            Kill = false;
             thread.Start();
             isThreadAlive = true;
-            Kill = false;
             FrameUpdateComplete = true;
             ReadyForNext = false;
         }
