@@ -1,0 +1,163 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+// The game keeps its state in statics: one game runs at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace AvatarWrapper.Tests
+{
+    /// <summary>
+    /// Runs the real game object frame by frame through the stand-in's Tick, with pad presses fed
+    /// as a player's, and a storage folder of its own.
+    /// </summary>
+    sealed class GameHarness
+    {
+        public readonly NetworkStateManagementGame Game;
+        public readonly string StorageFolder;
+
+        /// <summary>
+        /// A new start of the program: a new game object over the given storage folder (a new
+        /// empty one when null), so a second harness on the same folder is the next start.
+        /// </summary>
+        public GameHarness(string storageFolder = null)
+        {
+            TextScreen.Output = TextWriter.Null;
+            StorageFolder = storageFolder ?? Path.Combine(Path.GetTempPath(), "aw-tests-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("XNA_STORAGE_DIR", StorageFolder);
+
+            // What the previous start in this process left in the game's statics.
+            SetStatic(typeof(PressStartScreen), "haveAskedForStorage", false);
+            MainMenuScreen.FREEPLAY = false;
+            MainMenuScreen.ShowHowToPlayAtStartup = true;
+            OptionsMenuScreen.YAxisInverted = false;
+            RumbleComponent.IsEnabled = true;
+
+            Game = new NetworkStateManagementGame();
+            Game.Tick();
+        }
+
+        public static void SetPaid(bool paid)
+        {
+            SetStatic(typeof(Guide), "isTrialMode", !paid);
+        }
+
+        public static void SetStatic(Type type, string name, object value)
+        {
+            FieldInfo field = type.GetField(name, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
+            field.SetValue(null, value);
+        }
+
+        public string Screen
+        {
+            get { return TextScreen.Current; }
+        }
+
+        public GameScreen[] Screens
+        {
+            get { return ScreenManager.screenManager.GetScreens(); }
+        }
+
+        public T Find<T>() where T : GameScreen
+        {
+            return Screens.OfType<T>().LastOrDefault();
+        }
+
+        public void Tick(int frames = 1)
+        {
+            for (int i = 0; i < frames; i++)
+                Game.Tick();
+        }
+
+        /// <summary>
+        /// Ticks, letting the wall clock run as well (the screens time themselves with
+        /// Environment.TickCount), until the condition holds; fails after the timeout.
+        /// </summary>
+        public void TickUntil(Func<bool> condition, string what, int timeoutMs = 30000)
+        {
+            int end = Environment.TickCount + timeoutMs;
+            while (!condition())
+            {
+                Assert.True(Environment.TickCount < end, "Timed out waiting for: " + what + "\nScreen:\n" + Screen);
+                Game.Tick();
+                Thread.Sleep(2);
+            }
+        }
+
+        /// <summary>
+        /// Ticks in wall-clock time for the given milliseconds.
+        /// </summary>
+        public void Wait(int milliseconds)
+        {
+            int end = Environment.TickCount + milliseconds;
+            while (Environment.TickCount < end)
+            {
+                Game.Tick();
+                Thread.Sleep(2);
+            }
+        }
+
+        /// <summary>
+        /// Presses a button as the player does, and ticks until it is released again.
+        /// </summary>
+        public void Press(Buttons button)
+        {
+            InputFeed.Press(button);
+            for (int i = 0; i < InputFeed.HoldFrames + 2; i++)
+            {
+                Game.Tick();
+                Thread.Sleep(5);
+            }
+        }
+
+        /// <summary>
+        /// Presses the button until the condition holds (a screen may still be waiting out its
+        /// input delay).
+        /// </summary>
+        public void PressUntil(Buttons button, Func<bool> condition, string what)
+        {
+            int end = Environment.TickCount + 30000;
+            while (!condition())
+            {
+                Assert.True(Environment.TickCount < end, "Timed out pressing " + button + " for: " + what + "\nScreen:\n" + Screen);
+                Press(button);
+            }
+        }
+
+        /// <summary>
+        /// The start-up as a player goes through it: skips the splash, waits for the renderer's
+        /// splash, skips the intro, presses A on "Press Start" and waits for the main menu.
+        /// </summary>
+        public GameHarness StartToMainMenu()
+        {
+            TickUntil(() => Find<SplashScreen>() != null, "splash");
+            PressUntil(Buttons.A, () => Find<SplashScreen>() == null, "splash skipped");
+            TickUntil(() => Find<IntroScreen>() != null, "intro");
+            PressUntil(Buttons.Start, () => Find<PressStartScreen>() != null, "Press Start");
+            PressUntil(Buttons.A, () => Find<MainMenuScreen>() != null, "main menu");
+            TickUntil(() => Find<MainMenuScreen>().IsActive && Screen.Contains("Get MANLY!"), "main menu shown");
+            return this;
+        }
+
+        /// <summary>
+        /// Moves the main menu's selection to the entry with the given text and selects it.
+        /// </summary>
+        public void SelectMainMenuEntry(string text)
+        {
+            MainMenuScreen menu = Find<MainMenuScreen>();
+            string[] entries = Screen.Split('\n');
+            int target = Array.IndexOf(entries, text) - Array.IndexOf(entries, "Get MANLY!");
+            Assert.True(target >= 0, "no entry " + text + " in\n" + Screen);
+            while (menu.SelectedEntry != target)
+                Press(Buttons.DPadDown);
+            Press(Buttons.A);
+        }
+    }
+}
