@@ -82,7 +82,7 @@ namespace Microsoft.Xna.Framework
         {
             EnsureInitialized();
             totalGameTime += Step;
-            GameTime gameTime = new GameTime(totalGameTime, Step);
+            GameTime gameTime = new GameTime(totalGameTime, Step, totalGameTime, Step);
             InputFeed.NextFrame();
             Guide.NextFrame();
             try

@@ -9,11 +9,11 @@ namespace Microsoft.Xna.Framework
     {
         public GameTime() { }
 
-        internal GameTime(TimeSpan totalGameTime, TimeSpan elapsedGameTime)
+        public GameTime(TimeSpan totalRealTime, TimeSpan elapsedRealTime, TimeSpan totalGameTime, TimeSpan elapsedGameTime)
         {
             TotalGameTime = totalGameTime;
             ElapsedGameTime = elapsedGameTime;
-            ElapsedRealTime = elapsedGameTime;
+            ElapsedRealTime = elapsedRealTime;
         }
 
         public TimeSpan ElapsedGameTime { get; private set; }
