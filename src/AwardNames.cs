@@ -17,14 +17,14 @@ namespace AvatarWrapper
         const int MaxCharsInAwardNameLine = 14;
 
         /// <summary>
-        /// Breaks each long award title into two lines; titles already broken are left alone.
+        /// Breaks each long award title into two lines.
         /// </summary>
         void UpdateAwardNames()
         {
             foreach (Award a in AwardList)
             {
                 string title = a.Title;
-                if (title.Length <= MaxCharsInAwardNameLine || title.IndexOf('\n') >= 0)
+                if (title.Length <= MaxCharsInAwardNameLine)
                     continue;
 
                 // the space that leaves the shorter longest line

@@ -34,10 +34,9 @@ namespace AvatarWrapper
         bool isDone = false;
 
         /// <summary>
-        /// The player's new entry after a game, and its board; null otherwise.
+        /// The player's new entry after a game; null otherwise.
         /// </summary>
         Highscore newEntry;
-        string newEntryBoard;
         #endregion
 
         #region Initialization
@@ -66,10 +65,7 @@ namespace AvatarWrapper
             }
 
             if (afterGame)
-            {
                 newEntry = HighscoreComponent.Global.LastNewScore;
-                newEntryBoard = HighscoreComponent.Global.LastNewScoreBoard;
-            }
         }
 
         /// <summary>
@@ -182,13 +178,6 @@ namespace AvatarWrapper
             DrawOutlinedString(SpriteBatch, font, "Rank  Gamer  Score  Date", position, Color.Yellow, Color.Black);
             position.Y += font.LineSpacing;
 
-            if (table.Count == 0)
-            {
-                DrawOutlinedString(SpriteBatch, font, "Nobody has entered the Hall on this mountain yet.",
-                    position, Color.White, Color.Black);
-                position.Y += font.LineSpacing;
-            }
-
             // the new entry pulses like the selected level of the level select screen
             Color newColor = Color.Lerp(Color.OrangeRed, Color.White,
                 MathHelper.Clamp((float)Math.Sin(Environment.TickCount * 0.0125f), 0, 1));
@@ -206,16 +195,6 @@ namespace AvatarWrapper
                 DrawOutlinedString(SpriteBatch, font, line, position, isNew ? newColor : Color.White, Color.Black);
                 position.Y += font.LineSpacing;
             }
-
-            if (newEntry != null && board == newEntryBoard && !table.Contains(newEntry))
-            {
-                string missed = "Your score of " + newEntry.Score.ToString() + " did not make it into the Hall.";
-                DrawOutlinedString(SpriteBatch, font, missed, position, Color.OrangeRed, Color.Black);
-            }
-
-            string page = (level + 1).ToString() + "/" + LevelCount.ToString();
-            DrawOutlinedString(SpriteBatch, font, page,
-                new Vector2(safe.Center.X - font.MeasureString(page).X / 2, safe.Bottom - 45), Color.White, Color.Black);
 
             SpriteBatch.End();
         }

@@ -3,9 +3,9 @@
  * numbered from 1 as a string. Each table is sorted by Highscore's own CompareTo (best score first)
  * and holds at most TableLength entries. The tables are kept in the player's storage container as
  * text: a line "[board]" starts a board's entries, and each entry is a line of Highscore.Encode.
- * They are read once, as soon as a storage device is selected (polled in Update, or on the first
- * use of the tables), and written again after every change. Sharing the tables with other consoles
- * in a network session is not done here: this build has no network peers.
+ * They are read on the first use of the tables once a storage device is selected, and written
+ * again after every change. Sharing the tables with other consoles in a network session is not
+ * done here: this build has no network peers.
  */
 #region Using Statements
 using System;
@@ -32,7 +32,7 @@ namespace AvatarWrapper
         /// <summary>
         /// Gamer shown for a default entry, a free place of a table.
         /// </summary>
-        public const string DefaultGamer = "---";
+        const string DefaultGamer = "---";
 
         const string StorageContainerName = "TMGFMM - Data";
         const string HighscoresFileName = "highscores.dat";
@@ -42,25 +42,22 @@ namespace AvatarWrapper
         /// </summary>
         public static HighscoreComponent Global;
 
-        static string hostType = "Local";
-
         string gameName;
 
         Dictionary<string, List<Highscore>> tables = new Dictionary<string, List<Highscore>>();
         bool isLoaded = false;
 
         Highscore lastNewScore;
-        string lastNewScoreBoard;
         #endregion
 
         #region Properties
         /// <summary>
-        /// What this console is in the sharing of the tables, printed in the trace lines:
-        /// "Local" without a network session (always, in this build), else "Host" or "Client".
+        /// What this console is in the sharing of the tables, printed in the trace lines: "Local",
+        /// as this build has no network session.
         /// </summary>
         public static string HostType
         {
-            get { return hostType; }
+            get { return "Local"; }
         }
 
         /// <summary>
@@ -70,14 +67,6 @@ namespace AvatarWrapper
         {
             get { return lastNewScore; }
         }
-
-        /// <summary>
-        /// The board of LastNewScore.
-        /// </summary>
-        public string LastNewScoreBoard
-        {
-            get { return lastNewScoreBoard; }
-        }
         #endregion
 
         #region Initialization
@@ -85,33 +74,15 @@ namespace AvatarWrapper
         /// Creates the component and makes it the Global one.
         /// </summary>
         /// <param name="game">The game.</param>
-        /// <param name="networkSession">
-        /// The session whose peers would share the tables; null when there is none, as in this build.
-        /// </param>
+        /// <param name="networkSession">The session whose peers would share the tables; null, as
+        /// this build has none.</param>
         /// <param name="gameName">The name of the game the tables belong to.</param>
         public HighscoreComponent(Game game, NetworkSession networkSession, string gameName)
             : base(game)
         {
             this.gameName = gameName;
 
-            if (networkSession == null)
-                hostType = "Local";
-            else
-                hostType = networkSession.IsHost ? "Host" : "Client";
-
             Global = this;
-        }
-        #endregion
-
-        #region Update
-        /// <summary>
-        /// Reads the tables once a storage device has been selected.
-        /// </summary>
-        public override void Update(GameTime gameTime)
-        {
-            base.Update(gameTime);
-
-            LoadIfDeviceSelected();
         }
         #endregion
 
@@ -157,7 +128,6 @@ namespace AvatarWrapper
             SortAndTrim(table);
 
             lastNewScore = highscore;
-            lastNewScoreBoard = board;
 
             Save();
         }
