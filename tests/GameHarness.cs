@@ -39,6 +39,13 @@ namespace AvatarWrapper.Tests
             MainMenuScreen.ShowHowToPlayAtStartup = true;
             OptionsMenuScreen.YAxisInverted = false;
             RumbleComponent.IsEnabled = true;
+            GameplayScreen.LevelEndScreen_SetDefaultScores = true;
+            // The previous game's content loading ends first, and its loader leaves the static event.
+            Thread loading = (Thread)typeof(MultithreadedLoading).GetField("loadingThread", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            if (loading != null)
+                loading.Join();
+            SetStatic(typeof(MultithreadedLoading), "StuffToLoad", null);
+            ((System.Collections.IList)typeof(AwardComponent).GetField("awardPopUps", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
 
             Game = new NetworkStateManagementGame();
             Game.Tick();
