@@ -7,9 +7,9 @@
  * thread is started and the avatar is dropped at the top as a physics body. Only the quadrants
  * around the avatar take part in collision, and only the pickups of the quadrant it is in are
  * checked, by the pickup thread. The score is the number of Acme Man Blast: every pickup adds or
- * takes one, and every full AirBonusStep of air time or GrindBonusStep of grind time adds one as
- * a bonus. When the time is up, LevelEndScreen replaces the game with the score. Unload frees all
- * of it before the player leaves; Restart frees it and builds it again for a new run.
+ * takes one. Air time and grind time are the bonus points the HUD shows beside it. When the time
+ * is up, LevelEndScreen replaces the game with the score. Unload frees all of it before the
+ * player leaves; Restart frees it and builds it again for a new run.
  */
 #region Using Statements
 using System;
@@ -98,14 +98,6 @@ namespace AvatarWrapper
         const float PickupHeight = 1.5f;
 
         /// <summary>
-        /// Each full step of GrindManager.AirTime or GrindManager.GrindTime earns a bonus Acme
-        /// Man Blast. Both grow by about 60 a second (grind time 2.5 times as fast), so the steps
-        /// are about five seconds in the air and twenty seconds along the ground.
-        /// </summary>
-        const double AirBonusStep = 300;
-        const double GrindBonusStep = 3000;
-
-        /// <summary>
         /// The avatar must have been off the ground this long for a landing to sound and rumble.
         /// </summary>
         const int BodyHitAirTime = 200;
@@ -172,8 +164,6 @@ namespace AvatarWrapper
         int score;
         double timeLeft;
         int lightningsLeft;
-        int airBonusesGiven;
-        int grindBonusesGiven;
 
         /// <summary>
         /// The quadrant the avatar is in, as last handed to the pickup thread.
@@ -476,7 +466,6 @@ namespace AvatarWrapper
             CollectPickups(playerPosition);
 
             GrindManager.Update(gameTime);
-            GiveBonuses();
 
             UpdateAvatar(playerPosition);
             avatar.Update(gameTime);
@@ -671,23 +660,6 @@ namespace AvatarWrapper
         }
 
         /// <summary>
-        /// A bonus Acme Man Blast for every full step of air time and of grind time.
-        /// </summary>
-        void GiveBonuses()
-        {
-            while (GrindManager.AirTime >= (airBonusesGiven + 1) * AirBonusStep)
-            {
-                airBonusesGiven++;
-                AddManBlast();
-            }
-            while (GrindManager.GrindTime >= (grindBonusesGiven + 1) * GrindBonusStep)
-            {
-                grindBonusesGiven++;
-                AddManBlast();
-            }
-        }
-
-        /// <summary>
         /// Puts the avatar's feet under the body's centre and turns it the way it slides.
         /// </summary>
         void UpdateAvatar(Vector3 playerPosition)
@@ -754,9 +726,8 @@ namespace AvatarWrapper
 
         /// <summary>
         /// The HUD: the score and the lightnings left at the top left, the time left at the top
-        /// right, air and grind time in seconds at the bottom left (GrindManager counts about 60
-        /// a second in the air and 150 along the ground), then the pickup animations, the judges'
-        /// comments and the countdown.
+        /// right, the air time and grind time bonus points as GrindManager counts them at the
+        /// bottom left, then the pickup animations, the judges' comments and the countdown.
         /// </summary>
         void DrawHud()
         {
@@ -782,11 +753,11 @@ namespace AvatarWrapper
                 new Vector2(safe.Left + 50, safe.Top + 50), Color.White, Color.Black);
 
             SpriteBatch.Draw(UI_AirTime, new Rectangle(safe.Left, safe.Bottom - 100, 40, 40), color);
-            DrawOutlinedString(SpriteBatch, font, "Air time: " + (int)(GrindManager.AirTime / 60),
+            DrawOutlinedString(SpriteBatch, font, "Air time: " + (int)GrindManager.AirTime,
                 new Vector2(safe.Left + 50, safe.Bottom - 100), Color.White, Color.Black);
 
             SpriteBatch.Draw(UI_GrindTime, new Rectangle(safe.Left, safe.Bottom - 50, 40, 40), color);
-            DrawOutlinedString(SpriteBatch, font, "Grind time: " + (int)(GrindManager.GrindTime / 150),
+            DrawOutlinedString(SpriteBatch, font, "Grind time: " + (int)GrindManager.GrindTime,
                 new Vector2(safe.Left + 50, safe.Bottom - 50), Color.White, Color.Black);
 
             pickupHUD.Draw(SpriteBatch);
