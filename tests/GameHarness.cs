@@ -159,5 +159,27 @@ namespace AvatarWrapper.Tests
                 Press(Buttons.DPadDown);
             Press(Buttons.A);
         }
+
+        /// <summary>
+        /// Goes on from the main menu (selecting the entry), the level select (A on Matterhorn) or
+        /// the avatar selection (A), then Start skips the gameplay intro and A closes How to Play
+        /// (shown at the first start only): returns the running level.
+        /// </summary>
+        public GameplayScreen StartLevel(string mainMenuEntry = "Get MANLY!")
+        {
+            if (Find<LevelSelectScreen>() == null && Find<AvatarSelectionScreen>() == null)
+                SelectMainMenuEntry(mainMenuEntry);
+            if (Find<AvatarSelectionScreen>() == null)
+            {
+                TickUntil(() => Find<LevelSelectScreen>()?.IsActive == true, "level select");
+                PressUntil(Buttons.A, () => Find<AvatarSelectionScreen>() != null, "avatar selection");
+            }
+            TickUntil(() => Find<AvatarSelectionScreen>().IsActive, "avatar selection shown");
+            PressUntil(Buttons.A, () => Find<GameplayIntroScreen>() != null, "gameplay intro");
+            PressUntil(Buttons.Start, () => Find<GameplayScreen>() != null, "level");
+            PressUntil(Buttons.A, () => Find<ControlsMenuScreen>() == null, "How to Play closed");
+            TickUntil(() => Find<GameplayScreen>().IsActive, "level running");
+            return Find<GameplayScreen>();
+        }
     }
 }
