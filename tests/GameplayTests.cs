@@ -52,7 +52,7 @@ namespace AvatarWrapper.Tests
         static GameTime Frame(int frame)
         {
             TimeSpan step = TimeSpan.FromTicks(166667);
-            return (GameTime)Activator.CreateInstance(typeof(GameTime), Any, null, new object[] { frame * step, step }, null);
+            return new GameTime(frame * step, step, frame * step, step);
         }
 
         [Fact]
