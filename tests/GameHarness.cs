@@ -162,8 +162,7 @@ namespace AvatarWrapper.Tests
             string[] entries = Screen.Split('\n');
             int target = Array.IndexOf(entries, text) - Array.IndexOf(entries, "Get MANLY!");
             Assert.True(target >= 0, "no entry " + text + " in\n" + Screen);
-            while (menu.SelectedEntry != target)
-                Press(Buttons.DPadDown);
+            PressUntil(Buttons.DPadDown, () => menu.SelectedEntry == target, "entry " + text);
             Press(Buttons.A);
         }
 
