@@ -192,12 +192,6 @@ namespace JigLibX.Physics
             set { transform.Position = value; }
         }
 
-        public Matrix Orientation
-        {
-            get { return transform.Orientation; }
-            set { transform.Orientation = value; }
-        }
-
         /// <summary>Places the body and stops it.</summary>
         public void MoveTo(Vector3 pos, Matrix orientation)
         {

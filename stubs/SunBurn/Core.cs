@@ -43,9 +43,6 @@ namespace SynapseGaming.LightingSystem.Core
     /// <summary>Fog and ambient settings of a scene, loaded as content.</summary>
     public class SceneEnvironment
     {
-        public SceneEnvironment()
-        {
-        }
     }
 
     /// <summary>The camera and environment of the frame being rendered.</summary>

@@ -15,9 +15,6 @@ namespace SynapseGaming.LightingSystem.Lights
     /// <summary>A set of lights, loaded as content.</summary>
     public class LightRig
     {
-        public LightRig()
-        {
-        }
     }
 
     /// <summary>The lights submitted to a render manager.</summary>

@@ -53,7 +53,6 @@ namespace Microsoft.Xna.Framework.Audio
     public enum SoundState
     {
         Playing = 0,
-        Paused = 1,
         Stopped = 2,
     }
 }

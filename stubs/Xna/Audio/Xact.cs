@@ -66,6 +66,5 @@ namespace Microsoft.Xna.Framework.Audio
     public enum AudioStopOptions
     {
         AsAuthored = 0,
-        Immediate = 1,
     }
 }

@@ -41,35 +41,11 @@ namespace Microsoft.Xna.Framework.GamerServices
         public byte[] Description { get { return (byte[])description.Clone(); } }
 
         public bool IsValid { get { return description.Length == DescriptionSize; } }
-
-        public AvatarBodyType BodyType
-        {
-            get { return description.Length > 0 && (description[0] & 1) == 1 ? AvatarBodyType.Male : AvatarBodyType.Female; }
-        }
-
-        /// <summary>Height in meters, 1.5 to 1.9, taken from the second byte.</summary>
-        public float Height { get { return 1.5f + (description.Length > 1 ? description[1] : 0) / 255f * 0.4f; } }
-
-        /// <summary>Completes at once with the gamer's avatar (a signed-in gamer's, else a random one).</summary>
-        public static IAsyncResult BeginGetFromGamer(Gamer gamer, AsyncCallback callback, object state)
-        {
-            SignedInGamer signedIn = gamer as SignedInGamer;
-            GuideAsyncResult result = new GuideAsyncResult(callback, state);
-            result.Complete(signedIn != null ? signedIn.Avatar : CreateRandom(), true);
-            return result;
-        }
-
-        public static AvatarDescription EndGetFromGamer(IAsyncResult result)
-        {
-            return (AvatarDescription)GuideAsyncResult.End(result);
-        }
     }
 
     public enum AvatarRendererState
     {
-        Loading = 0,
         Ready = 1,
-        Unavailable = 2,
     }
 
     /// <summary>Renders nothing; it is ready at once and keeps its matrices.</summary>
@@ -108,37 +84,7 @@ namespace Microsoft.Xna.Framework.GamerServices
 
     public enum AvatarAnimationPreset
     {
-        Celebrate,
-        Clap,
-        FemaleAngry,
-        FemaleConfused,
-        FemaleCry,
-        FemaleIdleCheckNails,
-        FemaleIdleFixShoe,
-        FemaleIdleLookAround,
-        FemaleIdleShiftWeight,
-        FemaleLaugh,
-        FemaleShocked,
-        FemaleYawn,
-        MaleAngry,
-        MaleConfused,
-        MaleCry,
-        MaleIdleCheckHand,
-        MaleIdleLookAround,
-        MaleIdleShiftWeight,
-        MaleIdleStretch,
-        MaleLaugh,
-        MaleSurprised,
-        MaleYawn,
         Stand0,
-        Stand1,
-        Stand2,
-        Stand3,
-        Stand4,
-        Stand5,
-        Stand6,
-        Stand7,
-        Wave,
     }
 
     /// <summary>A preset animation: every preset lasts three seconds and holds identity bone transforms.</summary>
@@ -152,10 +98,8 @@ namespace Microsoft.Xna.Framework.GamerServices
 
         public ReadOnlyCollection<Matrix> BoneTransforms { get { return identityBones; } }
         public AvatarExpression Expression { get { return new AvatarExpression(); } }
-        public TimeSpan Length { get { return length; } }
-        public TimeSpan CurrentPosition { get { return position; } set { position = value; } }
 
-        /// <summary>Advances the position; a looping animation wraps at Length, another stops there.</summary>
+        /// <summary>Advances the position; a looping animation wraps at its length, another stops there.</summary>
         public void Update(TimeSpan elapsedAnimationTime, bool loop)
         {
             position += elapsedAnimationTime;

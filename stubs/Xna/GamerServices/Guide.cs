@@ -146,7 +146,6 @@ namespace Microsoft.Xna.Framework.GamerServices
     public enum MessageBoxIcon
     {
         None = 0,
-        Error = 1,
         Warning = 2,
         Alert = 3,
     }

@@ -13,7 +13,7 @@ namespace Microsoft.Xna.Framework.Graphics
     public enum CullMode { None, CullClockwiseFace, CullCounterClockwiseFace }
 
     [Flags]
-    public enum ClearOptions { Target = 1, DepthBuffer = 2, Stencil = 4 }
+    public enum ClearOptions { Target = 1 }
 
     public enum PrimitiveType { PointList, LineList, TriangleList }
 

@@ -25,9 +25,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public IndexBuffer Indices { get; set; }
         public VertexDeclaration VertexDeclaration { get; set; }
 
-        /// <summary>The render target set at index 0, or null while drawing to the back buffer.</summary>
-        internal RenderTarget2D CurrentRenderTarget { get { return renderTargets[0]; } }
-
         public void Clear(Color color) { }
         public void Clear(ClearOptions options, Color color, float depth, int stencil) { }
 

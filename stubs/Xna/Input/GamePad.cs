@@ -9,8 +9,8 @@ namespace Microsoft.Xna.Framework.Input
             if (playerIndex != PlayerIndex.One)
                 return new GamePadState();
             if (GamerServices.Guide.IsVisible)
-                return new GamePadState(true, 0);
-            return new GamePadState(true, InputFeed.HeldButtons());
+                return new GamePadState(0);
+            return new GamePadState(InputFeed.HeldButtons());
         }
 
         /// <summary>There are no motors here; answers whether the pad is connected, as XNA does.</summary>
@@ -23,15 +23,12 @@ namespace Microsoft.Xna.Framework.Input
     public struct GamePadState
     {
         readonly Buttons buttons;
-        readonly bool isConnected;
 
-        internal GamePadState(bool isConnected, Buttons buttons)
+        internal GamePadState(Buttons buttons)
         {
-            this.isConnected = isConnected;
             this.buttons = buttons;
         }
 
-        public bool IsConnected { get { return isConnected; } }
         public GamePadButtons Buttons { get { return new GamePadButtons(buttons); } }
         public GamePadDPad DPad { get { return new GamePadDPad(buttons); } }
         public GamePadThumbSticks ThumbSticks { get { return new GamePadThumbSticks(buttons); } }

@@ -15,7 +15,6 @@ namespace Microsoft.Xna.Framework.Net
 
     public enum NetworkSessionState
     {
-        Lobby = 0,
         Playing = 1,
         Ended = 2,
     }
