@@ -18,20 +18,6 @@ namespace Microsoft.Xna.Framework
             Radius = radius;
         }
 
-        public ContainmentType Contains(Vector3 point)
-        {
-            return Vector3.DistanceSquared(point, Center) <= Radius * Radius
-                ? ContainmentType.Contains : ContainmentType.Disjoint;
-        }
-
-        public bool Intersects(BoundingSphere sphere)
-        {
-            float reach = Radius + sphere.Radius;
-            return Vector3.DistanceSquared(Center, sphere.Center) <= reach * reach;
-        }
-
-        public bool Intersects(BoundingBox box) { return box.Intersects(this); }
-
         public static bool operator ==(BoundingSphere a, BoundingSphere b) { return a.Center == b.Center && a.Radius == b.Radius; }
         public static bool operator !=(BoundingSphere a, BoundingSphere b) { return !(a == b); }
 

@@ -23,12 +23,6 @@ namespace Microsoft.Xna.Framework.Graphics
 
         public Color(float r, float g, float b) : this(ToByte(r), ToByte(g), ToByte(b), (byte)255) { }
 
-        public Color(float r, float g, float b, float a) : this(ToByte(r), ToByte(g), ToByte(b), ToByte(a)) { }
-
-        public Color(Vector3 vector) : this(vector.X, vector.Y, vector.Z) { }
-
-        public Color(Vector4 vector) : this(vector.X, vector.Y, vector.Z, vector.W) { }
-
         /// <summary>The color's RGB with a new alpha.</summary>
         public Color(Color rgb, byte a) : this(rgb.R, rgb.G, rgb.B, a) { }
 
@@ -68,16 +62,6 @@ namespace Microsoft.Xna.Framework.Graphics
             get { return (byte)packedValue; }
             set { packedValue = (packedValue & 0xFFFFFF00u) | value; }
         }
-
-        public uint PackedValue
-        {
-            get { return packedValue; }
-            set { packedValue = value; }
-        }
-
-        public Vector3 ToVector3() { return new Vector3(R / 255f, G / 255f, B / 255f); }
-
-        public Vector4 ToVector4() { return new Vector4(R / 255f, G / 255f, B / 255f, A / 255f); }
 
         #endregion
 

@@ -1,4 +1,4 @@
-// Stand-in for XNA Framework 3.1 (Microsoft.Xna.Framework): ContainmentType, PlaneIntersectionType.
+// Stand-in for XNA Framework 3.1 (Microsoft.Xna.Framework): ContainmentType.
 namespace Microsoft.Xna.Framework
 {
     /// <summary>How one bounding volume relates to another.</summary>
@@ -7,13 +7,5 @@ namespace Microsoft.Xna.Framework
         Disjoint,
         Contains,
         Intersects,
-    }
-
-    /// <summary>Which side of a plane a bounding volume lies on.</summary>
-    public enum PlaneIntersectionType
-    {
-        Front,
-        Back,
-        Intersecting,
     }
 }

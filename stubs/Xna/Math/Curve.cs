@@ -48,13 +48,6 @@ namespace Microsoft.Xna.Framework
 
         public CurveKey(float position, float value) { this.position = position; Value = value; }
 
-        public CurveKey(float position, float value, float tangentIn, float tangentOut)
-            : this(position, value)
-        {
-            TangentIn = tangentIn;
-            TangentOut = tangentOut;
-        }
-
         public float Position { get { return position; } }
         public float Value { get; set; }
         public float TangentIn { get; set; }

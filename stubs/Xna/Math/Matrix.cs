@@ -39,34 +39,16 @@ namespace Microsoft.Xna.Framework
             set { M11 = value.X; M12 = value.Y; M13 = value.Z; }
         }
 
-        public Vector3 Left
-        {
-            get { return new Vector3(-M11, -M12, -M13); }
-            set { M11 = -value.X; M12 = -value.Y; M13 = -value.Z; }
-        }
-
         public Vector3 Up
         {
             get { return new Vector3(M21, M22, M23); }
             set { M21 = value.X; M22 = value.Y; M23 = value.Z; }
         }
 
-        public Vector3 Down
-        {
-            get { return new Vector3(-M21, -M22, -M23); }
-            set { M21 = -value.X; M22 = -value.Y; M23 = -value.Z; }
-        }
-
         public Vector3 Backward
         {
             get { return new Vector3(M31, M32, M33); }
             set { M31 = value.X; M32 = value.Y; M33 = value.Z; }
-        }
-
-        public Vector3 Forward
-        {
-            get { return new Vector3(-M31, -M32, -M33); }
-            set { M31 = -value.X; M32 = -value.Y; M33 = -value.Z; }
         }
 
         public Vector3 Translation
@@ -99,30 +81,12 @@ namespace Microsoft.Xna.Framework
             return m;
         }
 
-        public static Matrix CreateRotationX(float radians)
-        {
-            float c = (float)Math.Cos(radians), s = (float)Math.Sin(radians);
-            Matrix m = Identity;
-            m.M22 = c; m.M23 = s;
-            m.M32 = -s; m.M33 = c;
-            return m;
-        }
-
         public static Matrix CreateRotationY(float radians)
         {
             float c = (float)Math.Cos(radians), s = (float)Math.Sin(radians);
             Matrix m = Identity;
             m.M11 = c; m.M13 = -s;
             m.M31 = s; m.M33 = c;
-            return m;
-        }
-
-        public static Matrix CreateRotationZ(float radians)
-        {
-            float c = (float)Math.Cos(radians), s = (float)Math.Sin(radians);
-            Matrix m = Identity;
-            m.M11 = c; m.M12 = s;
-            m.M21 = -s; m.M22 = c;
             return m;
         }
 
@@ -193,7 +157,7 @@ namespace Microsoft.Xna.Framework
             return m;
         }
 
-        /// <summary>World matrix at position whose Forward is forward and whose Up lies toward up.</summary>
+        /// <summary>World matrix at position facing forward, with its Up toward up.</summary>
         public static Matrix CreateWorld(Vector3 position, Vector3 forward, Vector3 up)
         {
             Vector3 back = Vector3.Normalize(-forward);
@@ -209,7 +173,7 @@ namespace Microsoft.Xna.Framework
 
         /// <summary>
         /// Places an object at objectPosition with its Backward (+Z) pointing away from the camera,
-        /// so its Forward faces the viewer. When object and camera coincide, the negated camera
+        /// so its front (-Z) faces the viewer. When object and camera coincide, the negated camera
         /// forward vector (or Vector3.Forward) is used as Backward.
         /// </summary>
         public static Matrix CreateBillboard(Vector3 objectPosition, Vector3 cameraPosition,
@@ -237,8 +201,6 @@ namespace Microsoft.Xna.Framework
 
         public static Matrix Multiply(Matrix a, Matrix b) { return a * b; }
 
-        public static Matrix Multiply(Matrix a, float scale) { return a * scale; }
-
         public static Matrix Transpose(Matrix m)
         {
             return new Matrix(
@@ -246,16 +208,6 @@ namespace Microsoft.Xna.Framework
                 m.M12, m.M22, m.M32, m.M42,
                 m.M13, m.M23, m.M33, m.M43,
                 m.M14, m.M24, m.M34, m.M44);
-        }
-
-        public float Determinant()
-        {
-            float c5 = M33 * M44 - M43 * M34, c4 = M32 * M44 - M42 * M34, c3 = M32 * M43 - M42 * M33;
-            float c2 = M31 * M44 - M41 * M34, c1 = M31 * M43 - M41 * M33, c0 = M31 * M42 - M41 * M32;
-            return M11 * (M22 * c5 - M23 * c4 + M24 * c3)
-                 - M12 * (M21 * c5 - M23 * c2 + M24 * c1)
-                 + M13 * (M21 * c4 - M22 * c2 + M24 * c0)
-                 - M14 * (M21 * c3 - M22 * c1 + M23 * c0);
         }
 
         /// <summary>Inverse by cofactors (2x2 minors of the top and bottom row pairs).</summary>
@@ -313,15 +265,6 @@ namespace Microsoft.Xna.Framework
                 a.M41 * b.M12 + a.M42 * b.M22 + a.M43 * b.M32 + a.M44 * b.M42,
                 a.M41 * b.M13 + a.M42 * b.M23 + a.M43 * b.M33 + a.M44 * b.M43,
                 a.M41 * b.M14 + a.M42 * b.M24 + a.M43 * b.M34 + a.M44 * b.M44);
-        }
-
-        public static Matrix operator *(Matrix a, float s)
-        {
-            return new Matrix(
-                a.M11 * s, a.M12 * s, a.M13 * s, a.M14 * s,
-                a.M21 * s, a.M22 * s, a.M23 * s, a.M24 * s,
-                a.M31 * s, a.M32 * s, a.M33 * s, a.M34 * s,
-                a.M41 * s, a.M42 * s, a.M43 * s, a.M44 * s);
         }
 
         public static bool operator ==(Matrix a, Matrix b)

@@ -14,34 +14,12 @@ namespace Microsoft.Xna.Framework
 
         public Rectangle(int x, int y, int width, int height) { X = x; Y = y; Width = width; Height = height; }
 
-        public static Rectangle Empty { get { return new Rectangle(); } }
-
         public int Left { get { return X; } }
         public int Right { get { return X + Width; } }
         public int Top { get { return Y; } }
         public int Bottom { get { return Y + Height; } }
 
-        public Point Location
-        {
-            get { return new Point(X, Y); }
-            set { X = value.X; Y = value.Y; }
-        }
-
         public Point Center { get { return new Point(X + Width / 2, Y + Height / 2); } }
-
-        public bool Contains(int x, int y) { return x >= X && x < X + Width && y >= Y && y < Y + Height; }
-
-        public bool Contains(Point value) { return Contains(value.X, value.Y); }
-
-        public bool Contains(Rectangle value)
-        {
-            return value.X >= X && value.Right <= Right && value.Y >= Y && value.Bottom <= Bottom;
-        }
-
-        public bool Intersects(Rectangle value)
-        {
-            return value.X < Right && X < value.Right && value.Y < Bottom && Y < value.Bottom;
-        }
 
         /// <summary>Grows the rectangle by the amounts on every side (keeping its center).</summary>
         public void Inflate(int horizontalAmount, int verticalAmount)
@@ -51,10 +29,6 @@ namespace Microsoft.Xna.Framework
             Width += horizontalAmount * 2;
             Height += verticalAmount * 2;
         }
-
-        public void Offset(int offsetX, int offsetY) { X += offsetX; Y += offsetY; }
-
-        public void Offset(Point amount) { Offset(amount.X, amount.Y); }
 
         public static bool operator ==(Rectangle a, Rectangle b)
         {

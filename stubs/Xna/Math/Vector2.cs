@@ -12,7 +12,6 @@ namespace Microsoft.Xna.Framework
         public float Y;
 
         public Vector2(float x, float y) { X = x; Y = y; }
-        public Vector2(float value) { X = value; Y = value; }
 
         public static Vector2 Zero { get { return new Vector2(); } }
         public static Vector2 One { get { return new Vector2(1f, 1f); } }
@@ -20,7 +19,6 @@ namespace Microsoft.Xna.Framework
         public static Vector2 UnitY { get { return new Vector2(0f, 1f); } }
 
         public float Length() { return (float)Math.Sqrt(X * X + Y * Y); }
-        public float LengthSquared() { return X * X + Y * Y; }
 
         public void Normalize()
         {
@@ -29,26 +27,10 @@ namespace Microsoft.Xna.Framework
             Y *= inv;
         }
 
-        public static Vector2 Normalize(Vector2 value) { value.Normalize(); return value; }
-
         public static Vector2 Add(Vector2 a, Vector2 b) { return new Vector2(a.X + b.X, a.Y + b.Y); }
         public static Vector2 Subtract(Vector2 a, Vector2 b) { return new Vector2(a.X - b.X, a.Y - b.Y); }
-        public static Vector2 Multiply(Vector2 a, float s) { return new Vector2(a.X * s, a.Y * s); }
-        public static Vector2 Multiply(Vector2 a, Vector2 b) { return new Vector2(a.X * b.X, a.Y * b.Y); }
-        public static Vector2 Divide(Vector2 a, float s) { return new Vector2(a.X / s, a.Y / s); }
-        public static Vector2 Negate(Vector2 a) { return new Vector2(-a.X, -a.Y); }
 
-        public static float Dot(Vector2 a, Vector2 b) { return a.X * b.X + a.Y * b.Y; }
         public static float Distance(Vector2 a, Vector2 b) { return (a - b).Length(); }
-        public static float DistanceSquared(Vector2 a, Vector2 b) { return (a - b).LengthSquared(); }
-
-        public static Vector2 Min(Vector2 a, Vector2 b) { return new Vector2(Math.Min(a.X, b.X), Math.Min(a.Y, b.Y)); }
-        public static Vector2 Max(Vector2 a, Vector2 b) { return new Vector2(Math.Max(a.X, b.X), Math.Max(a.Y, b.Y)); }
-
-        public static Vector2 Clamp(Vector2 value, Vector2 min, Vector2 max)
-        {
-            return new Vector2(MathHelper.Clamp(value.X, min.X, max.X), MathHelper.Clamp(value.Y, min.Y, max.Y));
-        }
 
         public static Vector2 Lerp(Vector2 a, Vector2 b, float amount)
         {
@@ -60,25 +42,10 @@ namespace Microsoft.Xna.Framework
             return new Vector2(MathHelper.SmoothStep(a.X, b.X, amount), MathHelper.SmoothStep(a.Y, b.Y, amount));
         }
 
-        /// <summary>Position transform (v * m, translation included).</summary>
-        public static Vector2 Transform(Vector2 v, Matrix m)
-        {
-            return new Vector2(v.X * m.M11 + v.Y * m.M21 + m.M41, v.X * m.M12 + v.Y * m.M22 + m.M42);
-        }
-
-        /// <summary>Direction transform (v * m, translation ignored).</summary>
-        public static Vector2 TransformNormal(Vector2 v, Matrix m)
-        {
-            return new Vector2(v.X * m.M11 + v.Y * m.M21, v.X * m.M12 + v.Y * m.M22);
-        }
-
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.X + b.X, a.Y + b.Y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.X - b.X, a.Y - b.Y); }
         public static Vector2 operator -(Vector2 a) { return new Vector2(-a.X, -a.Y); }
-        public static Vector2 operator *(Vector2 a, Vector2 b) { return new Vector2(a.X * b.X, a.Y * b.Y); }
         public static Vector2 operator *(Vector2 a, float s) { return new Vector2(a.X * s, a.Y * s); }
-        public static Vector2 operator *(float s, Vector2 a) { return new Vector2(a.X * s, a.Y * s); }
-        public static Vector2 operator /(Vector2 a, Vector2 b) { return new Vector2(a.X / b.X, a.Y / b.Y); }
         public static Vector2 operator /(Vector2 a, float s) { return new Vector2(a.X / s, a.Y / s); }
         public static bool operator ==(Vector2 a, Vector2 b) { return a.X == b.X && a.Y == b.Y; }
         public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }

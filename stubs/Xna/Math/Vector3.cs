@@ -14,19 +14,13 @@ namespace Microsoft.Xna.Framework
 
         public Vector3(float x, float y, float z) { X = x; Y = y; Z = z; }
         public Vector3(float value) { X = value; Y = value; Z = value; }
-        public Vector3(Vector2 value, float z) { X = value.X; Y = value.Y; Z = z; }
 
         public static Vector3 Zero { get { return new Vector3(); } }
         public static Vector3 One { get { return new Vector3(1f, 1f, 1f); } }
         public static Vector3 UnitX { get { return new Vector3(1f, 0f, 0f); } }
-        public static Vector3 UnitY { get { return new Vector3(0f, 1f, 0f); } }
-        public static Vector3 UnitZ { get { return new Vector3(0f, 0f, 1f); } }
         public static Vector3 Up { get { return new Vector3(0f, 1f, 0f); } }
         public static Vector3 Down { get { return new Vector3(0f, -1f, 0f); } }
-        public static Vector3 Right { get { return new Vector3(1f, 0f, 0f); } }
-        public static Vector3 Left { get { return new Vector3(-1f, 0f, 0f); } }
         public static Vector3 Forward { get { return new Vector3(0f, 0f, -1f); } }
-        public static Vector3 Backward { get { return new Vector3(0f, 0f, 1f); } }
 
         public float Length() { return (float)Math.Sqrt(X * X + Y * Y + Z * Z); }
         public float LengthSquared() { return X * X + Y * Y + Z * Z; }
@@ -42,11 +36,6 @@ namespace Microsoft.Xna.Framework
         public static Vector3 Normalize(Vector3 value) { value.Normalize(); return value; }
 
         public static Vector3 Add(Vector3 a, Vector3 b) { return a + b; }
-        public static Vector3 Subtract(Vector3 a, Vector3 b) { return a - b; }
-        public static Vector3 Multiply(Vector3 a, float s) { return a * s; }
-        public static Vector3 Multiply(Vector3 a, Vector3 b) { return a * b; }
-        public static Vector3 Divide(Vector3 a, float s) { return a / s; }
-        public static Vector3 Negate(Vector3 a) { return -a; }
 
         public static float Dot(Vector3 a, Vector3 b) { return a.X * b.X + a.Y * b.Y + a.Z * b.Z; }
 
@@ -74,8 +63,6 @@ namespace Microsoft.Xna.Framework
                 MathHelper.Clamp(value.Z, min.Z, max.Z));
         }
 
-        public static Vector3 Lerp(Vector3 a, Vector3 b, float amount) { return a + (b - a) * amount; }
-
         /// <summary>Position transform: the row vector (v, 1) times m, translation included.</summary>
         public static Vector3 Transform(Vector3 v, Matrix m)
         {
@@ -84,8 +71,6 @@ namespace Microsoft.Xna.Framework
                 v.X * m.M12 + v.Y * m.M22 + v.Z * m.M32 + m.M42,
                 v.X * m.M13 + v.Y * m.M23 + v.Z * m.M33 + m.M43);
         }
-
-        public static void Transform(ref Vector3 v, ref Matrix m, out Vector3 result) { result = Transform(v, m); }
 
         /// <summary>Direction transform: the row vector (v, 0) times m, translation ignored.</summary>
         public static Vector3 TransformNormal(Vector3 v, Matrix m)
@@ -96,21 +81,11 @@ namespace Microsoft.Xna.Framework
                 v.X * m.M13 + v.Y * m.M23 + v.Z * m.M33);
         }
 
-        /// <summary>Rotates v by the quaternion q (q v q*).</summary>
-        public static Vector3 Transform(Vector3 v, Quaternion q)
-        {
-            Vector3 u = new Vector3(q.X, q.Y, q.Z);
-            Vector3 t = 2f * Cross(u, v);
-            return v + q.W * t + Cross(u, t);
-        }
-
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.X + b.X, a.Y + b.Y, a.Z + b.Z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.X - b.X, a.Y - b.Y, a.Z - b.Z); }
         public static Vector3 operator -(Vector3 a) { return new Vector3(-a.X, -a.Y, -a.Z); }
         public static Vector3 operator *(Vector3 a, Vector3 b) { return new Vector3(a.X * b.X, a.Y * b.Y, a.Z * b.Z); }
         public static Vector3 operator *(Vector3 a, float s) { return new Vector3(a.X * s, a.Y * s, a.Z * s); }
-        public static Vector3 operator *(float s, Vector3 a) { return new Vector3(a.X * s, a.Y * s, a.Z * s); }
-        public static Vector3 operator /(Vector3 a, Vector3 b) { return new Vector3(a.X / b.X, a.Y / b.Y, a.Z / b.Z); }
         public static Vector3 operator /(Vector3 a, float s) { return new Vector3(a.X / s, a.Y / s, a.Z / s); }
         public static bool operator ==(Vector3 a, Vector3 b) { return a.X == b.X && a.Y == b.Y && a.Z == b.Z; }
         public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
