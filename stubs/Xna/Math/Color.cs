@@ -8,7 +8,7 @@ namespace Microsoft.Xna.Framework.Graphics
     /// blue in the low byte.
     /// </summary>
     [Serializable]
-    public struct Color : IEquatable<Color>
+    public struct Color
     {
         uint packedValue;
 
@@ -94,14 +94,5 @@ namespace Microsoft.Xna.Framework.Graphics
         Color(uint rgb) { packedValue = 0xFF000000u | rgb; }
 
         #endregion
-
-        public static bool operator ==(Color a, Color b) { return a.packedValue == b.packedValue; }
-        public static bool operator !=(Color a, Color b) { return a.packedValue != b.packedValue; }
-
-        public bool Equals(Color other) { return packedValue == other.packedValue; }
-        public override bool Equals(object obj) { return obj is Color && this == (Color)obj; }
-        public override int GetHashCode() { return packedValue.GetHashCode(); }
-
-        public override string ToString() { return "{R:" + R + " G:" + G + " B:" + B + " A:" + A + "}"; }
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for XNA Framework 3.1 (Microsoft.Xna.Framework): Matrix.
 using System;
-using System.Globalization;
 
 namespace Microsoft.Xna.Framework
 {
@@ -10,7 +9,7 @@ namespace Microsoft.Xna.Framework
     /// matrix's rows are Right (row 1), Up (row 2), Backward (row 3) and Translation (row 4).
     /// </summary>
     [Serializable]
-    public struct Matrix : IEquatable<Matrix>
+    public struct Matrix
     {
         public float M11, M12, M13, M14;
         public float M21, M22, M23, M24;
@@ -267,33 +266,6 @@ namespace Microsoft.Xna.Framework
                 a.M41 * b.M14 + a.M42 * b.M24 + a.M43 * b.M34 + a.M44 * b.M44);
         }
 
-        public static bool operator ==(Matrix a, Matrix b)
-        {
-            return a.M11 == b.M11 && a.M12 == b.M12 && a.M13 == b.M13 && a.M14 == b.M14
-                && a.M21 == b.M21 && a.M22 == b.M22 && a.M23 == b.M23 && a.M24 == b.M24
-                && a.M31 == b.M31 && a.M32 == b.M32 && a.M33 == b.M33 && a.M34 == b.M34
-                && a.M41 == b.M41 && a.M42 == b.M42 && a.M43 == b.M43 && a.M44 == b.M44;
-        }
-
-        public static bool operator !=(Matrix a, Matrix b) { return !(a == b); }
-
         #endregion
-
-        public bool Equals(Matrix other) { return this == other; }
-        public override bool Equals(object obj) { return obj is Matrix && this == (Matrix)obj; }
-
-        public override int GetHashCode()
-        {
-            return HashCode.Combine(HashCode.Combine(M11, M12, M13, M14, M21, M22, M23, M24),
-                HashCode.Combine(M31, M32, M33, M34, M41, M42, M43, M44));
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.CurrentCulture,
-                "{{ {{M11:{0} M12:{1} M13:{2} M14:{3}}} {{M21:{4} M22:{5} M23:{6} M24:{7}}} " +
-                "{{M31:{8} M32:{9} M33:{10} M34:{11}}} {{M41:{12} M42:{13} M43:{14} M44:{15}}} }}",
-                M11, M12, M13, M14, M21, M22, M23, M24, M31, M32, M33, M34, M41, M42, M43, M44);
-        }
     }
 }

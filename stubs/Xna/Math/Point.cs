@@ -5,19 +5,11 @@ namespace Microsoft.Xna.Framework
 {
     /// <summary>An integer 2D point.</summary>
     [Serializable]
-    public struct Point : IEquatable<Point>
+    public struct Point
     {
         public int X;
         public int Y;
 
         public Point(int x, int y) { X = x; Y = y; }
-
-        public static bool operator ==(Point a, Point b) { return a.X == b.X && a.Y == b.Y; }
-        public static bool operator !=(Point a, Point b) { return !(a == b); }
-
-        public bool Equals(Point other) { return this == other; }
-        public override bool Equals(object obj) { return obj is Point && this == (Point)obj; }
-        public override int GetHashCode() { return HashCode.Combine(X, Y); }
-        public override string ToString() { return "{X:" + X + " Y:" + Y + "}"; }
     }
 }

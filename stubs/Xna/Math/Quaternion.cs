@@ -1,12 +1,11 @@
 // Stand-in for XNA Framework 3.1 (Microsoft.Xna.Framework): Quaternion.
 using System;
-using System.Globalization;
 
 namespace Microsoft.Xna.Framework
 {
     /// <summary>A rotation quaternion (X, Y, Z vector part, W scalar part).</summary>
     [Serializable]
-    public struct Quaternion : IEquatable<Quaternion>
+    public struct Quaternion
     {
         public float X;
         public float Y;
@@ -26,18 +25,6 @@ namespace Microsoft.Xna.Framework
                 sy * cp * cr - cy * sp * sr,
                 cy * cp * sr - sy * sp * cr,
                 cy * cp * cr + sy * sp * sr);
-        }
-
-        public static bool operator ==(Quaternion a, Quaternion b) { return a.X == b.X && a.Y == b.Y && a.Z == b.Z && a.W == b.W; }
-        public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
-
-        public bool Equals(Quaternion other) { return this == other; }
-        public override bool Equals(object obj) { return obj is Quaternion && this == (Quaternion)obj; }
-        public override int GetHashCode() { return HashCode.Combine(X, Y, Z, W); }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.CurrentCulture, "{{X:{0} Y:{1} Z:{2} W:{3}}}", X, Y, Z, W);
         }
     }
 }

@@ -5,7 +5,7 @@ namespace Microsoft.Xna.Framework
 {
     /// <summary>An integer rectangle: X, Y is the top-left corner; Right and Bottom are exclusive.</summary>
     [Serializable]
-    public struct Rectangle : IEquatable<Rectangle>
+    public struct Rectangle
     {
         public int X;
         public int Y;
@@ -28,22 +28,6 @@ namespace Microsoft.Xna.Framework
             Y -= verticalAmount;
             Width += horizontalAmount * 2;
             Height += verticalAmount * 2;
-        }
-
-        public static bool operator ==(Rectangle a, Rectangle b)
-        {
-            return a.X == b.X && a.Y == b.Y && a.Width == b.Width && a.Height == b.Height;
-        }
-
-        public static bool operator !=(Rectangle a, Rectangle b) { return !(a == b); }
-
-        public bool Equals(Rectangle other) { return this == other; }
-        public override bool Equals(object obj) { return obj is Rectangle && this == (Rectangle)obj; }
-        public override int GetHashCode() { return HashCode.Combine(X, Y, Width, Height); }
-
-        public override string ToString()
-        {
-            return "{X:" + X + " Y:" + Y + " Width:" + Width + " Height:" + Height + "}";
         }
     }
 }

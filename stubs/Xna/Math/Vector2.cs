@@ -1,6 +1,5 @@
 // Stand-in for XNA Framework 3.1 (Microsoft.Xna.Framework): Vector2.
 using System;
-using System.Globalization;
 
 namespace Microsoft.Xna.Framework
 {
@@ -53,10 +52,5 @@ namespace Microsoft.Xna.Framework
         public bool Equals(Vector2 other) { return this == other; }
         public override bool Equals(object obj) { return obj is Vector2 && this == (Vector2)obj; }
         public override int GetHashCode() { return HashCode.Combine(X, Y); }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.CurrentCulture, "{{X:{0} Y:{1}}}", X, Y);
-        }
     }
 }
