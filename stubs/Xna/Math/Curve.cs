@@ -1,6 +1,5 @@
 // Stand-in for XNA Framework 3.1 (Microsoft.Xna.Framework): Curve, CurveKey, CurveKeyCollection.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace Microsoft.Xna.Framework
@@ -56,7 +55,7 @@ namespace Microsoft.Xna.Framework
 
     /// <summary>The keys of a Curve, kept sorted by position.</summary>
     [Serializable]
-    public class CurveKeyCollection : IEnumerable<CurveKey>
+    public class CurveKeyCollection
     {
         readonly List<CurveKey> keys = new List<CurveKey>();
 
@@ -74,8 +73,5 @@ namespace Microsoft.Xna.Framework
                 i--;
             keys.Insert(i, item);
         }
-
-        public IEnumerator<CurveKey> GetEnumerator() { return keys.GetEnumerator(); }
-        IEnumerator IEnumerable.GetEnumerator() { return keys.GetEnumerator(); }
     }
 }
