@@ -18,13 +18,9 @@ namespace JigLibX.Geometry
 
         public PrimitiveProperties(MassDistributionEnum massDistribution, MassTypeEnum massType, float massOrDensity)
         {
-            MassDistribution = massDistribution;
-            MassType = massType;
             MassOrDensity = massOrDensity;
         }
 
-        internal MassDistributionEnum MassDistribution { get; private set; }
-        internal MassTypeEnum MassType { get; private set; }
         internal float MassOrDensity { get; private set; }
     }
 

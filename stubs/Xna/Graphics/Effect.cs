@@ -13,7 +13,6 @@ namespace Microsoft.Xna.Framework.Graphics
         /// <summary>Builds a blank effect, or a copy of cloneSource's parameter values when it is given.</summary>
         protected Effect(GraphicsDevice graphicsDevice, Effect cloneSource)
         {
-            GraphicsDevice = graphicsDevice;
             Parameters = new EffectParameterCollection();
             CurrentTechnique = new EffectTechnique();
             if (cloneSource != null)
@@ -26,7 +25,6 @@ namespace Microsoft.Xna.Framework.Graphics
             return new Effect(device, null);
         }
 
-        public GraphicsDevice GraphicsDevice { get; private set; }
         public EffectParameterCollection Parameters { get; private set; }
         public EffectTechnique CurrentTechnique { get; set; }
 

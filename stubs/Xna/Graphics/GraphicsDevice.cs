@@ -8,8 +8,6 @@ namespace Microsoft.Xna.Framework.Graphics
     /// <summary>A headless device with a 1280x720 back buffer.</summary>
     public class GraphicsDevice
     {
-        readonly RenderTarget2D[] renderTargets = new RenderTarget2D[4];
-
         internal GraphicsDevice()
         {
             Viewport = new Viewport(0, 0, 1280, 720);
@@ -28,10 +26,7 @@ namespace Microsoft.Xna.Framework.Graphics
         public void Clear(Color color) { }
         public void Clear(ClearOptions options, Color color, float depth, int stencil) { }
 
-        public void SetRenderTarget(int renderTargetIndex, RenderTarget2D renderTarget)
-        {
-            renderTargets[renderTargetIndex] = renderTarget;
-        }
+        public void SetRenderTarget(int renderTargetIndex, RenderTarget2D renderTarget) { }
 
         public void ResolveBackBuffer(ResolveTexture2D resolveTarget) { }
 
@@ -157,20 +152,13 @@ namespace Microsoft.Xna.Framework.Graphics
         public SamplerState this[int index] { get { return samplers[index]; } }
     }
 
-    /// <summary>One vertex stream: the buffer it reads and where.</summary>
+    /// <summary>One vertex stream; the headless device reads none, so its source is not kept.</summary>
     public class VertexStream
     {
         internal VertexStream() { }
 
-        internal VertexBuffer VertexBuffer { get; private set; }
-        internal int OffsetInBytes { get; private set; }
-        internal int VertexStride { get; private set; }
-
         public void SetSource(VertexBuffer vb, int offsetInBytes, int vertexStride)
         {
-            VertexBuffer = vb;
-            OffsetInBytes = offsetInBytes;
-            VertexStride = vertexStride;
         }
     }
 

@@ -17,12 +17,12 @@ namespace Microsoft.Xna.Framework.Graphics
         }
 
         /// <summary>
-        /// The blank model the content stand-in returns: one bone "Root" (index 0, identity) and one
+        /// The blank model the content stand-in returns: one root bone (index 0, identity) and one
         /// mesh on it with one part, whose Effect is the BasicEffect in the mesh's Effects[0].
         /// </summary>
         internal static Model CreatePlaceholder(GraphicsDevice device)
         {
-            ModelBone root = new ModelBone("Root", 0, null, Matrix.Identity);
+            ModelBone root = new ModelBone(0, null, Matrix.Identity);
             ModelMeshPart part = new ModelMeshPart(new BasicEffect(device, null));
             ModelMesh mesh = new ModelMesh(root, part);
             return new Model(new[] { root }, new[] { mesh });
@@ -49,15 +49,13 @@ namespace Microsoft.Xna.Framework.Graphics
     /// <summary>One bone: its place in the model and its transform relative to its parent.</summary>
     public sealed class ModelBone
     {
-        internal ModelBone(string name, int index, ModelBone parent, Matrix transform)
+        internal ModelBone(int index, ModelBone parent, Matrix transform)
         {
-            Name = name;
             Index = index;
             Parent = parent;
             Transform = transform;
         }
 
-        public string Name { get; private set; }
         public int Index { get; private set; }
         internal ModelBone Parent { get; private set; }
         internal Matrix Transform { get; private set; }

@@ -16,15 +16,12 @@ namespace Microsoft.Xna.Framework.Graphics
         internal IndexBuffer() { }
     }
 
-    /// <summary>The layout of one vertex, as a list of elements.</summary>
+    /// <summary>The layout of one vertex (nothing reads it here, so its elements are not kept).</summary>
     public class VertexDeclaration
     {
         public VertexDeclaration(GraphicsDevice graphicsDevice, VertexElement[] elements)
         {
-            Elements = (VertexElement[])elements.Clone();
         }
-
-        internal VertexElement[] Elements { get; private set; }
     }
 
     /// <summary>One element of a vertex layout (3.1 form, with method and stream).</summary>
@@ -32,22 +29,8 @@ namespace Microsoft.Xna.Framework.Graphics
     {
         public VertexElement(short stream, short offset, VertexElementFormat elementFormat,
             VertexElementMethod elementMethod, VertexElementUsage elementUsage, byte usageIndex)
-            : this()
         {
-            Stream = stream;
-            Offset = offset;
-            VertexElementFormat = elementFormat;
-            VertexElementMethod = elementMethod;
-            VertexElementUsage = elementUsage;
-            UsageIndex = usageIndex;
         }
-
-        internal short Stream { get; private set; }
-        internal short Offset { get; private set; }
-        internal VertexElementFormat VertexElementFormat { get; private set; }
-        internal VertexElementMethod VertexElementMethod { get; private set; }
-        internal VertexElementUsage VertexElementUsage { get; private set; }
-        internal byte UsageIndex { get; private set; }
     }
 
     public enum VertexElementFormat { Single, Vector2, Vector3, Color }

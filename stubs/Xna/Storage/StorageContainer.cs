@@ -13,11 +13,8 @@ namespace Microsoft.Xna.Framework.Storage
 
         public string Path { get; private set; }
 
-        public bool IsDisposed { get; private set; }
-
         public void Dispose()
         {
-            IsDisposed = true;
         }
     }
 }
