@@ -8,7 +8,7 @@ namespace Microsoft.Xna.Framework.Graphics
     /// blue in the low byte.
     /// </summary>
     [Serializable]
-    public struct Color : IEquatable<Color>
+    public struct Color
     {
         uint packedValue;
 
@@ -22,12 +22,6 @@ namespace Microsoft.Xna.Framework.Graphics
         }
 
         public Color(float r, float g, float b) : this(ToByte(r), ToByte(g), ToByte(b), (byte)255) { }
-
-        public Color(float r, float g, float b, float a) : this(ToByte(r), ToByte(g), ToByte(b), ToByte(a)) { }
-
-        public Color(Vector3 vector) : this(vector.X, vector.Y, vector.Z) { }
-
-        public Color(Vector4 vector) : this(vector.X, vector.Y, vector.Z, vector.W) { }
 
         /// <summary>The color's RGB with a new alpha.</summary>
         public Color(Color rgb, byte a) : this(rgb.R, rgb.G, rgb.B, a) { }
@@ -69,16 +63,6 @@ namespace Microsoft.Xna.Framework.Graphics
             set { packedValue = (packedValue & 0xFFFFFF00u) | value; }
         }
 
-        public uint PackedValue
-        {
-            get { return packedValue; }
-            set { packedValue = value; }
-        }
-
-        public Vector3 ToVector3() { return new Vector3(R / 255f, G / 255f, B / 255f); }
-
-        public Vector4 ToVector4() { return new Vector4(R / 255f, G / 255f, B / 255f, A / 255f); }
-
         #endregion
 
         /// <summary>Channel-wise linear blend from value1 (amount 0) to value2 (amount 1).</summary>
@@ -110,14 +94,5 @@ namespace Microsoft.Xna.Framework.Graphics
         Color(uint rgb) { packedValue = 0xFF000000u | rgb; }
 
         #endregion
-
-        public static bool operator ==(Color a, Color b) { return a.packedValue == b.packedValue; }
-        public static bool operator !=(Color a, Color b) { return a.packedValue != b.packedValue; }
-
-        public bool Equals(Color other) { return packedValue == other.packedValue; }
-        public override bool Equals(object obj) { return obj is Color && this == (Color)obj; }
-        public override int GetHashCode() { return packedValue.GetHashCode(); }
-
-        public override string ToString() { return "{R:" + R + " G:" + G + " B:" + B + " A:" + A + "}"; }
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for XNA Framework 3.1 (Microsoft.Xna.Framework): Curve, CurveKey, CurveKeyCollection.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace Microsoft.Xna.Framework
@@ -48,13 +47,6 @@ namespace Microsoft.Xna.Framework
 
         public CurveKey(float position, float value) { this.position = position; Value = value; }
 
-        public CurveKey(float position, float value, float tangentIn, float tangentOut)
-            : this(position, value)
-        {
-            TangentIn = tangentIn;
-            TangentOut = tangentOut;
-        }
-
         public float Position { get { return position; } }
         public float Value { get; set; }
         public float TangentIn { get; set; }
@@ -63,7 +55,7 @@ namespace Microsoft.Xna.Framework
 
     /// <summary>The keys of a Curve, kept sorted by position.</summary>
     [Serializable]
-    public class CurveKeyCollection : IEnumerable<CurveKey>
+    public class CurveKeyCollection
     {
         readonly List<CurveKey> keys = new List<CurveKey>();
 
@@ -81,8 +73,5 @@ namespace Microsoft.Xna.Framework
                 i--;
             keys.Insert(i, item);
         }
-
-        public IEnumerator<CurveKey> GetEnumerator() { return keys.GetEnumerator(); }
-        IEnumerator IEnumerable.GetEnumerator() { return keys.GetEnumerator(); }
     }
 }
