@@ -72,24 +72,24 @@ namespace Microsoft.Xna.Framework.Graphics
 
         public void DrawString(SpriteFont spriteFont, string text, Vector2 position, Color color)
         {
-            WriteText(spriteFont, text);
+            WriteText(spriteFont, text, position);
         }
 
         public void DrawString(SpriteFont spriteFont, string text, Vector2 position, Color color,
             float rotation, Vector2 origin, float scale, SpriteEffects effects, float layerDepth)
         {
-            WriteText(spriteFont, text);
+            WriteText(spriteFont, text, position);
         }
 
         public void DrawString(SpriteFont spriteFont, StringBuilder text, Vector2 position, Color color)
         {
-            WriteText(spriteFont, text == null ? null : text.ToString());
+            WriteText(spriteFont, text == null ? null : text.ToString(), position);
         }
 
         public void DrawString(SpriteFont spriteFont, StringBuilder text, Vector2 position, Color color,
             float rotation, Vector2 origin, float scale, SpriteEffects effects, float layerDepth)
         {
-            WriteText(spriteFont, text == null ? null : text.ToString());
+            WriteText(spriteFont, text == null ? null : text.ToString(), position);
         }
 
         void CheckDraw(Texture2D texture)
@@ -99,13 +99,13 @@ namespace Microsoft.Xna.Framework.Graphics
                 throw new InvalidOperationException("Begin must be called before Draw.");
         }
 
-        void WriteText(SpriteFont spriteFont, string text)
+        void WriteText(SpriteFont spriteFont, string text, Vector2 position)
         {
             if (spriteFont == null) throw new ArgumentNullException("spriteFont");
             if (text == null) throw new ArgumentNullException("text");
             if (!inBeginEnd)
                 throw new InvalidOperationException("Begin must be called before DrawString.");
-            TextScreen.Write(text);
+            TextScreen.Write(text, position);
         }
     }
 }

@@ -15,7 +15,11 @@ namespace Microsoft.Xna.Framework.Graphics
         const string Separator = "----------------------------------------------------------------";
 
         static readonly object sync = new object();
+        const float ShadowDistance = 4;
+
         static readonly List<string> frame = new List<string>();
+        // Where each string of the frame was drawn (null for the Guide's lines).
+        static readonly List<Vector2?> framePositions = new List<Vector2?>();
         static readonly Stopwatch clock = Stopwatch.StartNew();
         static string current = "";
         static string lastPrinted;
@@ -35,15 +39,29 @@ namespace Microsoft.Xna.Framework.Graphics
         /// <summary>Where changed frames are printed (Console.Out by default; null prints nothing).</summary>
         public static TextWriter Output { get; set; }
 
-        /// <summary>Appends a drawn string to the current frame, unless it repeats the string just written.</summary>
+        /// <summary>Appends a line of the Guide's overlay to the current frame.</summary>
         internal static void Write(string text)
+        {
+            Write(text, null);
+        }
+
+        /// <summary>Appends a drawn string to the current frame, unless the same string was drawn within a few
+        /// pixels of it in this frame already (a shadow or outline copy).</summary>
+        internal static void Write(string text, Vector2? position)
         {
             if (string.IsNullOrEmpty(text))
                 return;
             lock (sync)
             {
-                if (frame.Count == 0 || frame[frame.Count - 1] != text)
-                    frame.Add(text);
+                for (int i = 0; position.HasValue && i < frame.Count; i++)
+                {
+                    if (frame[i] == text && framePositions[i].HasValue &&
+                        Math.Abs(framePositions[i].Value.X - position.Value.X) <= ShadowDistance &&
+                        Math.Abs(framePositions[i].Value.Y - position.Value.Y) <= ShadowDistance)
+                        return;
+                }
+                frame.Add(text);
+                framePositions.Add(position);
             }
         }
 
@@ -51,7 +69,10 @@ namespace Microsoft.Xna.Framework.Graphics
         internal static void DiscardFrame()
         {
             lock (sync)
+            {
                 frame.Clear();
+                framePositions.Clear();
+            }
         }
 
         /// <summary>Closes the frame; prints its text when it differs from the last block printed.</summary>
@@ -61,6 +82,7 @@ namespace Microsoft.Xna.Framework.Graphics
             {
                 current = string.Join("\n", frame);
                 frame.Clear();
+                framePositions.Clear();
                 long now = clock.ElapsedMilliseconds;
                 if (current == lastPrinted || (lastPrinted != null && now - lastPrintMs < MinPrintIntervalMs))
                     return;
