@@ -16,8 +16,6 @@ namespace Microsoft.Xna.Framework.Content
     {
         readonly object sync = new object();
         readonly Dictionary<string, object> loaded = new Dictionary<string, object>();
-        readonly IServiceProvider serviceProvider;
-        GraphicsDevice ownDevice;
 
         public ContentManager(IServiceProvider serviceProvider)
             : this(serviceProvider, "")
@@ -28,7 +26,6 @@ namespace Microsoft.Xna.Framework.Content
         {
             if (serviceProvider == null) throw new ArgumentNullException("serviceProvider");
             if (rootDirectory == null) throw new ArgumentNullException("rootDirectory");
-            this.serviceProvider = serviceProvider;
             RootDirectory = rootDirectory;
         }
 
@@ -59,34 +56,18 @@ namespace Microsoft.Xna.Framework.Content
             if (type == typeof(SpriteFont))
                 return SpriteFont.CreatePlaceholder();
             if (type == typeof(Effect))
-                return Effect.CreatePlaceholder(Device);
+                return Effect.CreatePlaceholder();
             if (type == typeof(Model))
             {
-                Model model = Model.CreatePlaceholder(Device);
+                Model model = Model.CreatePlaceholder();
                 string objPath = Path.Combine(RootDirectory, name.Replace('/', Path.DirectorySeparatorChar)) + ".obj";
                 if (File.Exists(objPath))
                     model.Tag = ReadObj(objPath);
                 return model;
             }
             if (type == typeof(Curve))
-            {
-                Curve curve = new Curve();
-                curve.Keys.Add(new CurveKey(0, 1));
-                return curve;
-            }
+                return new Curve(1f);
             return Activator.CreateInstance(type, nonPublic: true);
-        }
-
-        /// <summary>The device of the services' IGraphicsDeviceService, or one of this manager's own.</summary>
-        GraphicsDevice Device
-        {
-            get
-            {
-                IGraphicsDeviceService service = serviceProvider.GetService(typeof(IGraphicsDeviceService)) as IGraphicsDeviceService;
-                if (service != null && service.GraphicsDevice != null)
-                    return service.GraphicsDevice;
-                return ownDevice ?? (ownDevice = new GraphicsDevice());
-            }
         }
 
         /// <summary>Vertices and triangle indices (0-based) of an OBJ file; faces of more than three corners are fanned.</summary>

@@ -1,5 +1,5 @@
 // Stand-in for XNA Framework 3.1 (Microsoft.Xna.Framework.GamerServices): not an XNA type. The IAsyncResult that the
-// Guide's and the avatar's Begin* calls return; End* waits for it and takes its result.
+// Guide's Begin* calls return; End* waits for it and takes its result.
 using System;
 using System.Threading;
 

@@ -20,9 +20,9 @@ namespace Microsoft.Xna.Framework.Graphics
         }
 
         /// <summary>The blank effect the content stand-in returns for an effect asset.</summary>
-        internal static Effect CreatePlaceholder(GraphicsDevice device)
+        internal static Effect CreatePlaceholder()
         {
-            return new Effect(device, null);
+            return new Effect(null, null);
         }
 
         public EffectParameterCollection Parameters { get; private set; }

@@ -77,17 +77,11 @@ namespace Microsoft.Xna.Framework.Graphics
         public Vector3 Project(Vector3 source, Matrix projection, Matrix view, Matrix world)
         {
             Matrix m = world * view * projection;
-            float x = source.X * m.M11 + source.Y * m.M21 + source.Z * m.M31 + m.M41;
-            float y = source.X * m.M12 + source.Y * m.M22 + source.Z * m.M32 + m.M42;
-            float z = source.X * m.M13 + source.Y * m.M23 + source.Z * m.M33 + m.M43;
+            Vector3 v = Vector3.Transform(source, m);
             float w = source.X * m.M14 + source.Y * m.M24 + source.Z * m.M34 + m.M44;
             if (w != 0f)
-            {
-                x /= w;
-                y /= w;
-                z /= w;
-            }
-            return new Vector3((x + 1f) * 0.5f * Width + X, (1f - y) * 0.5f * Height + Y, z);
+                v /= w;
+            return new Vector3((v.X + 1f) * 0.5f * Width + X, (1f - v.Y) * 0.5f * Height + Y, v.Z);
         }
     }
 

@@ -20,10 +20,10 @@ namespace Microsoft.Xna.Framework.Graphics
         /// The blank model the content stand-in returns: one root bone (index 0, identity) and one
         /// mesh on it with one part, whose Effect is the BasicEffect in the mesh's Effects[0].
         /// </summary>
-        internal static Model CreatePlaceholder(GraphicsDevice device)
+        internal static Model CreatePlaceholder()
         {
             ModelBone root = new ModelBone(0, null, Matrix.Identity);
-            ModelMeshPart part = new ModelMeshPart(new BasicEffect(device, null));
+            ModelMeshPart part = new ModelMeshPart(new BasicEffect(null, null));
             ModelMesh mesh = new ModelMesh(root, part);
             return new Model(new[] { root }, new[] { mesh });
         }

@@ -36,11 +36,17 @@ namespace Microsoft.Xna.Framework.Input
 
         /// <summary>True when every button in the flags is down.</summary>
         public bool IsButtonDown(Buttons button) { return (buttons & button) == button; }
-        public bool IsButtonUp(Buttons button) { return (buttons & button) != button; }
+        public bool IsButtonUp(Buttons button) { return !IsButtonDown(button); }
 
         internal static ButtonState StateOf(Buttons held, Buttons button)
         {
             return (held & button) != 0 ? ButtonState.Pressed : ButtonState.Released;
+        }
+
+        /// <summary>A stick direction or trigger reads 1 while its button is held.</summary>
+        internal static float ValueOf(Buttons held, Buttons button)
+        {
+            return (held & button) != 0 ? 1f : 0f;
         }
     }
 
@@ -92,7 +98,7 @@ namespace Microsoft.Xna.Framework.Input
             return new Vector2(Value(right) - Value(left), Value(up) - Value(down));
         }
 
-        float Value(Buttons button) { return (held & button) != 0 ? 1f : 0f; }
+        float Value(Buttons button) { return GamePadState.ValueOf(held, button); }
     }
 
     /// <summary>Trigger pulls in 0..1: a pressed trigger reads 1.</summary>
@@ -101,7 +107,7 @@ namespace Microsoft.Xna.Framework.Input
         readonly Buttons held;
         internal GamePadTriggers(Buttons held) { this.held = held; }
 
-        public float Left { get { return (held & Buttons.LeftTrigger) != 0 ? 1f : 0f; } }
-        public float Right { get { return (held & Buttons.RightTrigger) != 0 ? 1f : 0f; } }
+        public float Left { get { return GamePadState.ValueOf(held, Buttons.LeftTrigger); } }
+        public float Right { get { return GamePadState.ValueOf(held, Buttons.RightTrigger); } }
     }
 }

@@ -31,8 +31,7 @@ namespace Microsoft.Xna.Framework.Input
         static readonly object sync = new object();
         static readonly List<Hold> held = new List<Hold>();
         static readonly Queue<Hold> queued = new Queue<Hold>();
-        static Buttons releasedButtons;
-        static readonly List<Keys> releasedKeys = new List<Keys>();
+        static readonly List<Hold> released = new List<Hold>();   // released by this frame's NextFrame
 
         static InputFeed()
         {
@@ -77,16 +76,14 @@ namespace Microsoft.Xna.Framework.Input
         {
             lock (sync)
             {
-                releasedButtons = 0;
-                releasedKeys.Clear();
+                released.Clear();
                 for (int i = held.Count - 1; i >= 0; i--)
                 {
                     Hold h = held[i];
                     h.StartedThisFrame = false;
                     if (--h.FramesLeft <= 0)
                     {
-                        releasedButtons |= h.Buttons;
-                        releasedKeys.Add(h.Key);
+                        released.Add(h);
                         held.RemoveAt(i);
                     }
                 }
@@ -129,14 +126,14 @@ namespace Microsoft.Xna.Framework.Input
             return buttons;
         }
 
-        internal static List<Keys> HeldKeys()
+        internal static KeyboardState HeldKeys()
         {
-            List<Keys> keys = new List<Keys>();
+            KeyboardState keys = new KeyboardState();
             lock (sync)
             {
                 foreach (Hold h in held)
                     if (!h.Hidden && h.Key != Keys.None)
-                        keys.Add(h.Key);
+                        keys.Press(h.Key);
             }
             return keys;
         }
@@ -144,15 +141,13 @@ namespace Microsoft.Xna.Framework.Input
         /// <summary>True while a press shares a button or key with a hold or with what was released this frame.</summary>
         static bool IsBusy(Hold press)
         {
-            if ((press.Buttons & releasedButtons) != 0)
-                return true;
-            if (press.Key != Keys.None && releasedKeys.Contains(press.Key))
-                return true;
-            foreach (Hold h in held)
-                if ((press.Buttons & h.Buttons) != 0 || (press.Key != Keys.None && press.Key == h.Key))
-                    return true;
-            return false;
+            Predicate<Hold> shares = h => (press.Buttons & h.Buttons) != 0 || (press.Key != Keys.None && press.Key == h.Key);
+            return held.Exists(shares) || released.Exists(shares);
         }
+
+        // Left stick and d-pad together: i/k/j/l and the arrow keys.
+        const Buttons StickUp = Buttons.LeftThumbstickUp | Buttons.DPadUp, StickDown = Buttons.LeftThumbstickDown | Buttons.DPadDown;
+        const Buttons StickLeft = Buttons.LeftThumbstickLeft | Buttons.DPadLeft, StickRight = Buttons.LeftThumbstickRight | Buttons.DPadRight;
 
         static bool Map(char c, out Buttons buttons, out Keys key)
         {
@@ -171,10 +166,10 @@ namespace Microsoft.Xna.Framework.Input
                 case '\b':
                 case (char)127: buttons = Buttons.Back; key = Keys.Back; break;
                 case (char)27: buttons = Buttons.Back; key = Keys.Escape; break;
-                case 'i': buttons = Buttons.LeftThumbstickUp | Buttons.DPadUp; break;
-                case 'k': buttons = Buttons.LeftThumbstickDown | Buttons.DPadDown; break;
-                case 'j': buttons = Buttons.LeftThumbstickLeft | Buttons.DPadLeft; break;
-                case 'l': buttons = Buttons.LeftThumbstickRight | Buttons.DPadRight; break;
+                case 'i': buttons = StickUp; break;
+                case 'k': buttons = StickDown; break;
+                case 'j': buttons = StickLeft; break;
+                case 'l': buttons = StickRight; break;
                 case 't': buttons = Buttons.RightThumbstickUp; break;
                 case 'g': buttons = Buttons.RightThumbstickDown; break;
                 case 'f': buttons = Buttons.RightThumbstickLeft; break;
@@ -192,10 +187,10 @@ namespace Microsoft.Xna.Framework.Input
         {
             switch (direction)
             {
-                case 'A': Press(Buttons.LeftThumbstickUp | Buttons.DPadUp, Keys.Up); break;
-                case 'B': Press(Buttons.LeftThumbstickDown | Buttons.DPadDown, Keys.Down); break;
-                case 'C': Press(Buttons.LeftThumbstickRight | Buttons.DPadRight, Keys.Right); break;
-                case 'D': Press(Buttons.LeftThumbstickLeft | Buttons.DPadLeft, Keys.Left); break;
+                case 'A': Press(StickUp, Keys.Up); break;
+                case 'B': Press(StickDown, Keys.Down); break;
+                case 'C': Press(StickRight, Keys.Right); break;
+                case 'D': Press(StickLeft, Keys.Left); break;
             }
         }
 

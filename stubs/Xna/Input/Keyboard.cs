@@ -1,6 +1,6 @@
 // Stand-in for XNA Framework 3.1 (Microsoft.Xna.Framework.Input): Keyboard and KeyboardState, fed by InputFeed.
 // The keyboard (and chat pad) of player One holds the keys typed on stdin; while the Guide shows, nothing is down.
-using System.Collections.Generic;
+using System;
 
 namespace Microsoft.Xna.Framework.Input
 {
@@ -10,7 +10,7 @@ namespace Microsoft.Xna.Framework.Input
         {
             if (GamerServices.Guide.IsVisible)
                 return new KeyboardState();
-            return new KeyboardState(InputFeed.HeldKeys());
+            return InputFeed.HeldKeys();
         }
 
         /// <summary>The chat pad of a player: only player One has one.</summary>
@@ -20,33 +20,16 @@ namespace Microsoft.Xna.Framework.Input
         }
     }
 
-    /// <summary>Which keys are down, one bit per Keys value (0..255).</summary>
+    /// <summary>Which keys are down, one bit per Keys value (all below 128).</summary>
     public struct KeyboardState
     {
-        readonly ulong bits0, bits1, bits2, bits3;
+        UInt128 bits;
 
-        internal KeyboardState(IEnumerable<Keys> keys)
-        {
-            bits0 = bits1 = bits2 = bits3 = 0;
-            foreach (Keys key in keys)
-            {
-                int i = (int)key;
-                ulong bit = 1UL << (i & 63);
-                switch (i >> 6)
-                {
-                    case 0: bits0 |= bit; break;
-                    case 1: bits1 |= bit; break;
-                    case 2: bits2 |= bit; break;
-                    default: bits3 |= bit; break;
-                }
-            }
-        }
+        internal void Press(Keys key) { bits |= UInt128.One << (int)key; }
 
         public bool IsKeyDown(Keys key)
         {
-            int i = (int)key;
-            ulong word = (i >> 6) == 0 ? bits0 : (i >> 6) == 1 ? bits1 : (i >> 6) == 2 ? bits2 : bits3;
-            return key != Keys.None && ((word >> (i & 63)) & 1) != 0;
+            return key != Keys.None && ((bits >> (int)key) & UInt128.One) != UInt128.Zero;
         }
 
         public bool IsKeyUp(Keys key) { return !IsKeyDown(key); }

@@ -101,22 +101,22 @@ namespace Microsoft.Xna.Framework
             return m;
         }
 
-        public static Matrix CreateFromQuaternion(Quaternion q)
+        /// <summary>Roll about Z, then pitch about X, then yaw about Y (through the rotation's quaternion).</summary>
+        public static Matrix CreateFromYawPitchRoll(float yaw, float pitch, float roll)
         {
-            float xx = q.X * q.X, yy = q.Y * q.Y, zz = q.Z * q.Z;
-            float xy = q.X * q.Y, xz = q.X * q.Z, yz = q.Y * q.Z;
-            float xw = q.X * q.W, yw = q.Y * q.W, zw = q.Z * q.W;
+            float sy = (float)Math.Sin(yaw * 0.5f), cy = (float)Math.Cos(yaw * 0.5f);
+            float sp = (float)Math.Sin(pitch * 0.5f), cp = (float)Math.Cos(pitch * 0.5f);
+            float sr = (float)Math.Sin(roll * 0.5f), cr = (float)Math.Cos(roll * 0.5f);
+            float qx = cy * sp * cr + sy * cp * sr, qy = sy * cp * cr - cy * sp * sr;
+            float qz = cy * cp * sr - sy * sp * cr, qw = cy * cp * cr + sy * sp * sr;
+            float xx = qx * qx, yy = qy * qy, zz = qz * qz;
+            float xy = qx * qy, xz = qx * qz, yz = qy * qz;
+            float xw = qx * qw, yw = qy * qw, zw = qz * qw;
             Matrix m = Identity;
             m.M11 = 1f - 2f * (yy + zz); m.M12 = 2f * (xy + zw);      m.M13 = 2f * (xz - yw);
             m.M21 = 2f * (xy - zw);      m.M22 = 1f - 2f * (xx + zz); m.M23 = 2f * (yz + xw);
             m.M31 = 2f * (xz + yw);      m.M32 = 2f * (yz - xw);      m.M33 = 1f - 2f * (xx + yy);
             return m;
-        }
-
-        /// <summary>Roll about Z, then pitch about X, then yaw about Y.</summary>
-        public static Matrix CreateFromYawPitchRoll(float yaw, float pitch, float roll)
-        {
-            return CreateFromQuaternion(Quaternion.CreateFromYawPitchRoll(yaw, pitch, roll));
         }
 
         /// <summary>Right-handed view matrix: the camera looks down its own -Z axis.</summary>
@@ -159,15 +159,7 @@ namespace Microsoft.Xna.Framework
         /// <summary>World matrix at position facing forward, with its Up toward up.</summary>
         public static Matrix CreateWorld(Vector3 position, Vector3 forward, Vector3 up)
         {
-            Vector3 back = Vector3.Normalize(-forward);
-            Vector3 right = Vector3.Normalize(Vector3.Cross(up, back));
-            Vector3 realUp = Vector3.Cross(back, right);
-            Matrix m = Identity;
-            m.Right = right;
-            m.Up = realUp;
-            m.Backward = back;
-            m.Translation = position;
-            return m;
+            return FromBackward(Vector3.Normalize(-forward), up, position);
         }
 
         /// <summary>
@@ -184,13 +176,18 @@ namespace Microsoft.Xna.Framework
                 back = cameraForwardVector.HasValue ? -cameraForwardVector.Value : Vector3.Forward;
             else
                 back /= (float)Math.Sqrt(lengthSq);
-            Vector3 right = Vector3.Normalize(Vector3.Cross(cameraUpVector, back));
-            Vector3 up = Vector3.Cross(back, right);
+            return FromBackward(back, cameraUpVector, objectPosition);
+        }
+
+        /// <summary>Rows Right, Up, Backward (back, unit length) and Translation; Right and Up made orthonormal to back.</summary>
+        static Matrix FromBackward(Vector3 back, Vector3 up, Vector3 position)
+        {
+            Vector3 right = Vector3.Normalize(Vector3.Cross(up, back));
             Matrix m = Identity;
             m.Right = right;
-            m.Up = up;
+            m.Up = Vector3.Cross(back, right);
             m.Backward = back;
-            m.Translation = objectPosition;
+            m.Translation = position;
             return m;
         }
 

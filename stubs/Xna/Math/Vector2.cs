@@ -26,8 +26,8 @@ namespace Microsoft.Xna.Framework
             Y *= inv;
         }
 
-        public static Vector2 Add(Vector2 a, Vector2 b) { return new Vector2(a.X + b.X, a.Y + b.Y); }
-        public static Vector2 Subtract(Vector2 a, Vector2 b) { return new Vector2(a.X - b.X, a.Y - b.Y); }
+        public static Vector2 Add(Vector2 a, Vector2 b) { return a + b; }
+        public static Vector2 Subtract(Vector2 a, Vector2 b) { return a - b; }
 
         public static float Distance(Vector2 a, Vector2 b) { return (a - b).Length(); }
 

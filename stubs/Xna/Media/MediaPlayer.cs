@@ -12,7 +12,7 @@ namespace Microsoft.Xna.Framework.Media
         public static float Volume
         {
             get { lock (sync) return volume; }
-            set { lock (sync) volume = value < 0f ? 0f : value > 1f ? 1f : value; }
+            set { lock (sync) volume = MathHelper.Clamp(value, 0f, 1f); }
         }
 
         public static bool IsRepeating
