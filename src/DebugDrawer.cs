@@ -1,26 +1,17 @@
 /*
- * Collects the debug lines of the physics for one frame. JigLibXPhysics adds it to the game's
- * components disabled and clears its data before every physics step; nothing in the game adds
- * lines, so it holds none unless a debugging session does.
+ * The physics debug drawer. JigLibXPhysics adds it to the game's components disabled and calls
+ * ClearVertexData before every physics step; nothing in the game draws debug lines, so it keeps
+ * none and ClearVertexData has nothing to clear.
  */
-using System.Collections.Generic;
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Graphics;
 
 namespace AvatarWrapper
 {
     /// <summary>
-    /// A component holding the physics debug lines of the current frame.
+    /// A component standing in for the physics debug lines; it keeps none.
     /// </summary>
     public class DebugDrawer : DrawableGameComponent
     {
-        #region Fields
-        /// <summary>
-        /// The line vertices of the current frame, two per line.
-        /// </summary>
-        List<VertexPositionColor> vertexData = new List<VertexPositionColor>();
-        #endregion
-
         #region Initialization
         public DebugDrawer(Game game)
             : base(game)
@@ -30,11 +21,10 @@ namespace AvatarWrapper
 
         #region Methods
         /// <summary>
-        /// Forgets the lines of the last frame.
+        /// Would forget the lines of the last frame; there are none to forget.
         /// </summary>
         public void ClearVertexData()
         {
-            vertexData.Clear();
         }
         #endregion
     }

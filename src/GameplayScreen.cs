@@ -156,7 +156,6 @@ namespace AvatarWrapper
 
         #region Fields
         bool isRestart;
-        bool isLevelOver;
 
         Avatar avatar;
         SphereObject avatarBody;
@@ -273,12 +272,17 @@ namespace AvatarWrapper
             base.LoadContent();
 
             // The mountain: each quadrant collides through a mesh of its slice and is drawn by
-            // SunBurn until the scene is cleared.
+            // SunBurn until the scene is cleared. The quadrants outlive the level, so the mesh is
+            // built the first time the level is played and only pointed at the new physics after
+            // (Unload took every slice out of the old one).
             quadrants = new List<Quadrant>(StaticMountainManager.GetMountainQuadrants(LevelSettings.environ));
             foreach (Quadrant quad in quadrants)
             {
-                quad.moutainSlice = new TriangleMeshObject(physics, quad.model, Matrix.Identity, Vector3.Zero);
-                quad.moutainSlice.body.Immovable = true;
+                if (quad.moutainSlice == null)
+                {
+                    quad.moutainSlice = new TriangleMeshObject(physics, quad.model, Matrix.Identity, Vector3.Zero);
+                    quad.moutainSlice.body.Immovable = true;
+                }
                 quad.Sync(physics);
                 quad.pickups.Clear();
                 quad.curPickupAlpha = 0;
@@ -315,9 +319,6 @@ namespace AvatarWrapper
                 ThreadedPickupCollisionDetection.CurCollisionIndex = 0;
             }
 
-            motivationManager.Clear();
-            countdownManager.Clear();
-            pickupHUD.Clear();
             GrindManager.Reset();
 
             score = 0;
@@ -442,7 +443,7 @@ namespace AvatarWrapper
         {
             base.Update(gameTime, otherScreenHasFocus, coveredByOtherScreen);
 
-            if (!IsActive || isLevelOver || physics == null)
+            if (!IsActive || physics == null)
                 return;
 
             bool acceptButtons = Millisecs >= TimeSinceStart + InputDelay;
@@ -677,10 +678,8 @@ namespace AvatarWrapper
         /// </summary>
         void EndLevel()
         {
-            isLevelOver = true;
-            ScreenManager screenManager = ScreenManager;
             ExitScreen();
-            screenManager.AddScreen(new LevelEndScreen(score), Control.ControllingPlayer);
+            ScreenManager.AddScreen(new LevelEndScreen(score), Control.ControllingPlayer);
         }
 
         static Vector3 RandomVector(float size)
@@ -733,7 +732,7 @@ namespace AvatarWrapper
         {
             SpriteFont font = ScreenManager.Font;
             Rectangle safe = SafeRect;
-            Color color = new Color(Color.White, Alpha);
+            Color color = GetColor(Color.White);
 
             SpriteBatch.Begin();
 

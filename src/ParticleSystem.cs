@@ -24,7 +24,6 @@ namespace AvatarWrapper
 
         ParticleSettings settings;
         Effect particleEffect;
-        Texture2D texture;
         VertexDeclaration vertexDeclaration;
 
         /// <summary>
@@ -67,7 +66,7 @@ namespace AvatarWrapper
             particles = new ParticleVertex[settings.MaxParticles + 1];
 
             particleEffect = content.Load<Effect>(@"Particles\ParticleEffect").Clone(graphicsDevice);
-            texture = content.Load<Texture2D>(settings.TextureName);
+            Texture2D texture = content.Load<Texture2D>(settings.TextureName);
             particleEffect.Parameters["Texture"].SetValue(texture);
             particleEffect.Parameters["Duration"].SetValue((float)settings.Duration.TotalSeconds);
 
@@ -76,18 +75,6 @@ namespace AvatarWrapper
         #endregion
 
         #region Particles
-        /// <summary>
-        /// The number of live particles.
-        /// </summary>
-        int ActiveCount
-        {
-            get
-            {
-                int count = firstFreeParticle - firstActiveParticle;
-                return count < 0 ? count + particles.Length : count;
-            }
-        }
-
         /// <summary>
         /// Adds a particle at the position, moving with the velocity scaled by the settings'
         /// EmitterVelocitySensitivity. When the ring is full the particle is dropped.
@@ -147,7 +134,8 @@ namespace AvatarWrapper
         /// </summary>
         public void Draw(GameTime gameTime)
         {
-            if (ActiveCount == 0)
+            // The ring is empty.
+            if (firstActiveParticle == firstFreeParticle)
                 return;
 
             RenderState renderState = graphicsDevice.RenderState;
