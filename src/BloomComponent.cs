@@ -127,9 +127,7 @@ namespace AvatarWrapper
                 if (transition >= 1f)
                     return targetSettings;
 
-                BloomSettings settings = BloomSettings.Lerp(startSettings, targetSettings, transition);
-                settings.Name = targetSettings.Name;
-                return settings;
+                return BloomSettings.Lerp(startSettings, targetSettings, transition);
             }
         }
 

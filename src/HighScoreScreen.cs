@@ -60,7 +60,7 @@ namespace AvatarWrapper
             {
                 string[] boards = new string[LevelCount];
                 for (int i = 0; i < LevelCount; i++)
-                    boards[i] = BoardOf((LevelEnviron)i);
+                    boards[i] = HighscoreComponent.BoardOf((LevelEnviron)i);
                 HighscoreComponent.Global.SetDefaultScores(boards);
             }
 
@@ -94,14 +94,6 @@ namespace AvatarWrapper
             ButtonPromptsComponent.ReleasePrompts();
             if (!afterGame && MainMenuScreen.IsScreenActive())
                 MainMenuScreen.AddButtonPrompts();
-        }
-
-        /// <summary>
-        /// The board of a level, as LevelEndScreen enters scores: the level number from 1.
-        /// </summary>
-        static string BoardOf(LevelEnviron level)
-        {
-            return ((int)level + 1).ToString();
         }
         #endregion
 
@@ -137,8 +129,7 @@ namespace AvatarWrapper
 
                 if (afterGame)
                 {
-                    // back to the main menu
-                    ButtonPromptsComponent.ReleasePrompts();
+                    // back to the main menu; exiting releases this screen's prompts
                     LoadingScreen.Load(ScreenManager, false, null, new BackgroundScreen(), new MainMenuScreen());
                 }
                 else
@@ -162,7 +153,7 @@ namespace AvatarWrapper
             SpriteFont headerFont = ScreenManager.Font_Header;
             Rectangle safe = SafeRect;
 
-            string board = BoardOf((LevelEnviron)level);
+            string board = HighscoreComponent.BoardOf((LevelEnviron)level);
             List<Highscore> table = HighscoreComponent.Global.GetScores(board);
 
             SpriteBatch.Begin();

@@ -13,7 +13,6 @@ using System.Collections.Generic;
 using System.IO;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Net;
-using Microsoft.Xna.Framework.Storage;
 #endregion
 
 namespace AvatarWrapper
@@ -34,7 +33,6 @@ namespace AvatarWrapper
         /// </summary>
         const string DefaultGamer = "---";
 
-        const string StorageContainerName = "TMGFMM - Data";
         const string HighscoresFileName = "highscores.dat";
 
         /// <summary>
@@ -87,6 +85,15 @@ namespace AvatarWrapper
         #endregion
 
         #region Tables
+        /// <summary>
+        /// The board of a level: the level number from 1, as a string. LevelEndScreen enters
+        /// scores under it and HighScoreScreen shows them from it.
+        /// </summary>
+        public static string BoardOf(LevelEnviron level)
+        {
+            return ((int)level + 1).ToString();
+        }
+
         /// <summary>
         /// Gets the table of a board, best entry first; an empty table if nobody scored there yet.
         /// </summary>
@@ -203,10 +210,10 @@ namespace AvatarWrapper
 
             try
             {
-                using (StorageContainer container = StorageComponent.GetStorageDevice().OpenContainer(StorageContainerName))
-                {
-                    string filePath = Path.Combine(container.Path, HighscoresFileName);
+                bool fileRead = false;
 
+                StorageComponent.UseFile(StorageComponent.DataContainerName, HighscoresFileName, filePath =>
+                {
                     if (!File.Exists(filePath))
                         return;
 
@@ -228,7 +235,12 @@ namespace AvatarWrapper
                             }
                         }
                     }
-                }
+                    fileRead = true;
+                });
+
+                // No file: the tables are left as they are, unsorted.
+                if (!fileRead)
+                    return;
 
                 foreach (List<Highscore> table in tables.Values)
                     SortAndTrim(table);
@@ -245,15 +257,10 @@ namespace AvatarWrapper
         /// </summary>
         void Save()
         {
-            if (StorageComponent.GetStorageState() != StorageDeviceState.Selected)
-                return;
-
             try
             {
-                using (StorageContainer container = StorageComponent.GetStorageDevice().OpenContainer(StorageContainerName))
+                StorageComponent.UseFile(StorageComponent.DataContainerName, HighscoresFileName, filePath =>
                 {
-                    string filePath = Path.Combine(container.Path, HighscoresFileName);
-
                     using (StreamWriter writer = new StreamWriter(File.Create(filePath)))
                     {
                         foreach (KeyValuePair<string, List<Highscore>> board in tables)
@@ -263,7 +270,7 @@ namespace AvatarWrapper
                                 writer.WriteLine(highscore.Encode());
                         }
                     }
-                }
+                });
             }
             catch (Exception ex)
             {

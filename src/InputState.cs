@@ -13,7 +13,7 @@ namespace AvatarWrapper
 {
     /// <summary>
     /// Helper for reading input from the game pads. It tracks the current and the previous state
-    /// of each pad, and answers the menu actions: up, down, select and cancel.
+    /// of each pad, and answers the menu actions: up, down, left, right, select and cancel.
     /// </summary>
     public class InputState
     {
@@ -85,6 +85,28 @@ namespace AvatarWrapper
             PlayerIndex playerIndex;
             return IsNewButtonPress(Buttons.DPadDown, controllingPlayer, out playerIndex) ||
                    IsNewButtonPress(Buttons.LeftThumbstickDown, controllingPlayer, out playerIndex);
+        }
+
+        /// <summary>
+        /// Checks for a "menu left" input action: the d-pad or the left thumbstick newly pushed
+        /// left, on the controlling player's pad, or on any pad when it is null.
+        /// </summary>
+        public bool IsMenuLeft(PlayerIndex? controllingPlayer)
+        {
+            PlayerIndex playerIndex;
+            return IsNewButtonPress(Buttons.DPadLeft, controllingPlayer, out playerIndex) ||
+                   IsNewButtonPress(Buttons.LeftThumbstickLeft, controllingPlayer, out playerIndex);
+        }
+
+        /// <summary>
+        /// Checks for a "menu right" input action: the d-pad or the left thumbstick newly pushed
+        /// right, on the controlling player's pad, or on any pad when it is null.
+        /// </summary>
+        public bool IsMenuRight(PlayerIndex? controllingPlayer)
+        {
+            PlayerIndex playerIndex;
+            return IsNewButtonPress(Buttons.DPadRight, controllingPlayer, out playerIndex) ||
+                   IsNewButtonPress(Buttons.LeftThumbstickRight, controllingPlayer, out playerIndex);
         }
         #endregion
 

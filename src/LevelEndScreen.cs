@@ -129,7 +129,7 @@ namespace AvatarWrapper
                         DateTime submissionDate;
                         HighscoreComponent.Global.SetNewScore(Control.ControllingPlayer,
                             Control.ControllingPlayer, PlayerIndexExtensions.NameFromPlayer(Control.ControllingPlayer),
-                            score, ((int)LevelSettings.environ + 1).ToString(), false, out submissionDate);
+                            score, HighscoreComponent.BoardOf(LevelSettings.environ), false, out submissionDate);
 
 
                         GameplayScreen.Unload();

@@ -87,18 +87,12 @@ namespace AvatarWrapper
         }
 
         /// <summary>
-        /// Draws the entry's shadow copy: the same text in black when IsBlack is set, otherwise
-        /// the entry as the overload above draws it.
+        /// Draws the entry's shadow copy: the same text in black. The menu always passes IsBlack
+        /// as true; it is not read.
         /// </summary>
         public virtual void Draw(ScreenManager screenManager, float transitionAlpha, Vector2 position,
                                  bool isSelected, GameTime gameTime, float trans, bool IsBlack)
         {
-            if (!IsBlack)
-            {
-                Draw(screenManager, transitionAlpha, position, isSelected, gameTime, trans);
-                return;
-            }
-
             DrawText(screenManager, Color.Black, transitionAlpha, position, gameTime, trans);
         }
 

@@ -12,8 +12,6 @@ using System;
 using System.IO;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Storage;
 #endregion
 
 namespace AvatarWrapper
@@ -27,7 +25,6 @@ namespace AvatarWrapper
         /// </summary>
         public static bool YAxisInverted = false;
 
-        const string StorageContainerName = "TMGFMM - Data";
         const string OptionsFileName = "options.dat";
         const int MaxVolume = 10;
 
@@ -45,12 +42,6 @@ namespace AvatarWrapper
         /// Storage state shown by the storage entry, so its text is rebuilt only on a change.
         /// </summary>
         StorageDeviceState shownStorageState;
-
-        /// <summary>
-        /// Pad states of the last two frames, per player, for new left and right presses.
-        /// </summary>
-        GamePadState[] currentPadStates = new GamePadState[4];
-        GamePadState[] lastPadStates = new GamePadState[4];
         #endregion
 
         #region Initialization
@@ -75,12 +66,14 @@ namespace AvatarWrapper
             SetMenuEntryText();
             SetStorageEntryText();
 
-            // A steps a volume or flips a switch, like right does.
-            soundVolumeMenuEntry.Selected += delegate { ChangeValue(soundVolumeMenuEntry, 1, true); };
-            musicVolumeMenuEntry.Selected += delegate { ChangeValue(musicVolumeMenuEntry, 1, true); };
-            rumbleMenuEntry.Selected += delegate { ChangeValue(rumbleMenuEntry, 1, true); };
-            invertYMenuEntry.Selected += delegate { ChangeValue(invertYMenuEntry, 1, true); };
-            howToPlayMenuEntry.Selected += delegate { ChangeValue(howToPlayMenuEntry, 1, true); };
+            // A steps a volume or flips a switch, like right does. The entry raising Selected
+            // is the sender.
+            EventHandler<PlayerIndexEventArgs> step = (s, e) => ChangeValue((MenuEntry)s, 1, true);
+            soundVolumeMenuEntry.Selected += step;
+            musicVolumeMenuEntry.Selected += step;
+            rumbleMenuEntry.Selected += step;
+            invertYMenuEntry.Selected += step;
+            howToPlayMenuEntry.Selected += step;
             storageMenuEntry.Selected += StorageMenuEntrySelected;
 
             MenuEntries.Add(soundVolumeMenuEntry);
@@ -180,38 +173,13 @@ namespace AvatarWrapper
                 return;
 
             int direction = 0;
-            if (IsNewPress(false))
+            if (input.IsMenuLeft(ControllingPlayer))
                 direction--;
-            if (IsNewPress(true))
+            if (input.IsMenuRight(ControllingPlayer))
                 direction++;
 
             if (direction != 0)
                 ChangeValue(MenuEntries[SelectedEntry], direction, false);
-        }
-
-        /// <summary>
-        /// True when left (or right) has just been pressed on the d-pad or the left thumbstick, by
-        /// the controlling player or, when there is none, by any player.
-        /// </summary>
-        bool IsNewPress(bool right)
-        {
-            for (int i = 0; i < 4; i++)
-            {
-                if (ControllingPlayer.HasValue && (int)ControllingPlayer.Value != i)
-                    continue;
-
-                if (IsHorizontal(currentPadStates[i], right) && !IsHorizontal(lastPadStates[i], right))
-                    return true;
-            }
-            return false;
-        }
-
-        static bool IsHorizontal(GamePadState state, bool right)
-        {
-            if (right)
-                return state.DPad.Right == ButtonState.Pressed || state.ThumbSticks.Left.X > 0.5f;
-            else
-                return state.DPad.Left == ButtonState.Pressed || state.ThumbSticks.Left.X < -0.5f;
         }
 
         /// <summary>
@@ -290,15 +258,10 @@ namespace AvatarWrapper
         /// </summary>
         void SaveOptions()
         {
-            if (StorageComponent.GetStorageState() != StorageDeviceState.Selected)
-                return;
-
             try
             {
-                using (StorageContainer container = StorageComponent.GetStorageDevice().OpenContainer(StorageContainerName))
+                StorageComponent.UseFile(StorageComponent.DataContainerName, OptionsFileName, filePath =>
                 {
-                    string filePath = Path.Combine(container.Path, OptionsFileName);
-
                     using (FileStream fs = File.Create(filePath))
                     using (BinaryWriter bw = new BinaryWriter(fs))
                     {
@@ -308,7 +271,7 @@ namespace AvatarWrapper
                         bw.Write(YAxisInverted);
                         bw.Write(MainMenuScreen.ShowHowToPlayAtStartup);
                     }
-                }
+                });
             }
             catch (IOException)
             {
@@ -321,12 +284,6 @@ namespace AvatarWrapper
         public override void Update(GameTime gameTime, bool otherScreenHasFocus, bool coveredByOtherScreen)
         {
             base.Update(gameTime, otherScreenHasFocus, coveredByOtherScreen);
-
-            for (int i = 0; i < 4; i++)
-            {
-                lastPadStates[i] = currentPadStates[i];
-                currentPadStates[i] = GamePad.GetState((PlayerIndex)i);
-            }
 
             if (StorageComponent.GetStorageState() != shownStorageState)
                 SetStorageEntryText();

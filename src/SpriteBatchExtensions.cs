@@ -2,7 +2,8 @@
  * Draws whole numbers without making a string each time. The digits are written into one shared
  * StringBuilder, which SpriteBatch draws as it is, so a score or counter drawn every frame creates
  * no garbage for the collector. The number is drawn in one call, so origin, rotation and scale
- * apply to it as a whole, exactly as DrawString would apply them to its string.
+ * apply to it as a whole, exactly as DrawString would apply them to its string. Every caller draws
+ * on the game thread, so the shared buffers need no lock.
  */
 #region Using Statements
 using System.Text;
@@ -36,10 +37,7 @@ namespace AvatarWrapper
         public static void DrawInt32(this SpriteBatch spriteBatch, SpriteFont spriteFont, int value,
                                      Vector2 position, Color color)
         {
-            lock (numberText)
-            {
-                spriteBatch.DrawString(spriteFont, FillNumber(value), position, color);
-            }
+            spriteBatch.DrawString(spriteFont, FillNumber(value), position, color);
         }
 
         /// <summary>
@@ -50,11 +48,8 @@ namespace AvatarWrapper
                                      Vector2 position, Color color, float rotation, Vector2 origin,
                                      float scale, SpriteEffects effects, float layerDepth)
         {
-            lock (numberText)
-            {
-                spriteBatch.DrawString(spriteFont, FillNumber(value), position, color, rotation,
-                                       origin, scale, effects, layerDepth);
-            }
+            spriteBatch.DrawString(spriteFont, FillNumber(value), position, color, rotation,
+                                   origin, scale, effects, layerDepth);
         }
         #endregion
 

@@ -4,9 +4,11 @@
  * else the request waits and the component's Update opens the selector once the Guide is free.
  * When the selector completes, a chosen device makes the state Selected; no device makes it
  * Cancelled and raises OnCancel, so the game can tell the player that saving is off. Screens poll
- * GetStorageState until it leaves IsRequested, then open containers on GetStorageDevice.
+ * GetStorageState until it leaves IsRequested, then open containers on GetStorageDevice, or let
+ * UseFile open one and hand them the path of a file in it.
  */
 using System;
+using System.IO;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Storage;
@@ -39,6 +41,11 @@ namespace AvatarWrapper
     class StorageComponent : GameComponent
     {
         #region Fields
+        /// <summary>
+        /// The container the game keeps its options and high scores in.
+        /// </summary>
+        public const string DataContainerName = "TMGFMM - Data";
+
         private static volatile StorageDeviceState state = StorageDeviceState.NotSelected;
         private static StorageDevice storageDevice;
         /// <summary>
@@ -145,6 +152,24 @@ namespace AvatarWrapper
         public static StorageDevice GetStorageDevice()
         {
             return storageDevice;
+        }
+        #endregion
+
+        #region Files
+        /// <summary>
+        /// Opens a container on the chosen device and calls use with the path of a file in it,
+        /// closing the container afterwards. Without a device nothing is opened or called.
+        /// Exceptions from opening the container or from use reach the caller.
+        /// </summary>
+        /// <returns>Whether a device was selected, so that use was called.</returns>
+        public static bool UseFile(string containerName, string fileName, Action<string> use)
+        {
+            if (state != StorageDeviceState.Selected)
+                return false;
+
+            using (StorageContainer container = storageDevice.OpenContainer(containerName))
+                use(Path.Combine(container.Path, fileName));
+            return true;
         }
         #endregion
     }
