@@ -116,8 +116,9 @@ namespace JigLibX.Collision
             {
                 if (masses[i] <= 0f)
                     continue;
-                AddRotated(aboutOrigin, primitives[i].SolidInertia(masses[i]), primitives[i].Transform.Orientation);
-                AddRotated(aboutCentre, primitives[i].SolidInertia(masses[i]), primitives[i].Transform.Orientation);
+                Vector3 moments = primitives[i].SolidInertia(masses[i]);
+                AddRotated(aboutOrigin, moments, primitives[i].Transform.Orientation);
+                AddRotated(aboutCentre, moments, primitives[i].Transform.Orientation);
                 AddOffset(aboutOrigin, masses[i], centres[i]);
                 AddOffset(aboutCentre, masses[i], centres[i] - centerOfMass);
             }
@@ -176,7 +177,7 @@ namespace JigLibX.Collision
         }
 
         /// <summary>The spheres bounding the primitives, in the skin's frame, with their materials.</summary>
-        internal void GetBoundingSpheres(List<LocalSphere> spheres, List<MaterialProperties> sphereMaterials)
+        internal void GetBoundingSpheres(List<BoundingSphere> spheres, List<MaterialProperties> sphereMaterials)
         {
             for (int i = 0; i < primitives.Count; i++)
             {
@@ -184,7 +185,7 @@ namespace JigLibX.Collision
                 primitives[i].AddBoundingSpheres(spheres);
                 for (int s = first; s < spheres.Count; s++)
                 {
-                    spheres[s] = new LocalSphere(primitives[i].Transform.ToOuter(spheres[s].Centre), spheres[s].Radius);
+                    spheres[s] = new BoundingSphere(primitives[i].Transform.ToOuter(spheres[s].Center), spheres[s].Radius);
                     sphereMaterials.Add(materials[i]);
                 }
             }
@@ -240,7 +241,7 @@ namespace JigLibX.Collision
         /// step that the body touches a skin, its callback decides (remembered in answers) whether
         /// those contacts count.
         /// </summary>
-        internal void FindContacts(CollisionSkin bodySkin, List<LocalSphere> worldSpheres,
+        internal void FindContacts(CollisionSkin bodySkin, List<BoundingSphere> worldSpheres,
             List<MaterialProperties> sphereMaterials, Dictionary<CollisionSkin, bool> answers,
             List<BodyContact> contacts)
         {
@@ -259,7 +260,7 @@ namespace JigLibX.Collision
                     for (int s = 0; s < worldSpheres.Count; s++)
                     {
                         scratch.Clear();
-                        prim.Collide(frame.ToInner(worldSpheres[s].Centre), worldSpheres[s].Radius, scratch);
+                        prim.Collide(frame.ToInner(worldSpheres[s].Center), worldSpheres[s].Radius, scratch);
                         foreach (SurfaceContact found in scratch)
                         {
                             BodyContact contact;

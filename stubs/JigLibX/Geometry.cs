@@ -24,19 +24,6 @@ namespace JigLibX.Geometry
         internal float MassOrDensity { get; private set; }
     }
 
-    /// <summary>A sphere in some frame (used for the spheres bounding a moving primitive).</summary>
-    internal struct LocalSphere
-    {
-        public Vector3 Centre;
-        public float Radius;
-
-        public LocalSphere(Vector3 centre, float radius)
-        {
-            Centre = centre;
-            Radius = radius;
-        }
-    }
-
     /// <summary>Where a sphere overlaps a static primitive: push-out direction and depth.</summary>
     internal struct SurfaceContact
     {
@@ -70,7 +57,7 @@ namespace JigLibX.Geometry
         internal virtual Vector3 SolidInertia(float mass) { return Vector3.Zero; }
 
         /// <summary>The spheres standing for this primitive when it moves, in its own frame.</summary>
-        internal virtual void AddBoundingSpheres(List<LocalSphere> spheres) { }
+        internal virtual void AddBoundingSpheres(List<BoundingSphere> spheres) { }
 
         /// <summary>Contacts of a sphere (in this primitive's frame) with this static primitive.</summary>
         internal virtual void Collide(Vector3 centre, float radius, List<SurfaceContact> contacts) { }
@@ -152,9 +139,9 @@ namespace JigLibX.Geometry
             return new Vector3(0.4f * mass * radius * radius);
         }
 
-        internal override void AddBoundingSpheres(List<LocalSphere> spheres)
+        internal override void AddBoundingSpheres(List<BoundingSphere> spheres)
         {
-            spheres.Add(new LocalSphere(Vector3.Zero, radius));
+            spheres.Add(new BoundingSphere(Vector3.Zero, radius));
         }
     }
 
@@ -196,12 +183,12 @@ namespace JigLibX.Geometry
             return new Vector3(across, across, along);
         }
 
-        internal override void AddBoundingSpheres(List<LocalSphere> spheres)
+        internal override void AddBoundingSpheres(List<BoundingSphere> spheres)
         {
             // End spheres plus enough between them that no gap is wider than the radius.
             int count = System.Math.Max(2, (int)MathF.Ceiling(length / radius) + 1);
             for (int i = 0; i < count; i++)
-                spheres.Add(new LocalSphere(new Vector3(0f, 0f, length * i / (count - 1)), radius));
+                spheres.Add(new BoundingSphere(new Vector3(0f, 0f, length * i / (count - 1)), radius));
         }
     }
 
@@ -232,9 +219,9 @@ namespace JigLibX.Geometry
             return new Vector3(s.Y + s.Z, s.X + s.Z, s.X + s.Y) * (mass / 12f);
         }
 
-        internal override void AddBoundingSpheres(List<LocalSphere> spheres)
+        internal override void AddBoundingSpheres(List<BoundingSphere> spheres)
         {
-            spheres.Add(new LocalSphere(LocalCentre, 0.5f * sideLengths.Length()));
+            spheres.Add(new BoundingSphere(LocalCentre, 0.5f * sideLengths.Length()));
         }
     }
 
@@ -316,9 +303,8 @@ namespace JigLibX.Geometry
     public class TriangleMesh : Primitive
     {
         Vector3[] corners = new Vector3[0];   // three per triangle
-        Vector3[] boxMin = new Vector3[0];    // per triangle bounds
-        Vector3[] boxMax = new Vector3[0];
-        Vector3 meshMin, meshMax;
+        BoundingBox[] bounds = new BoundingBox[0];   // per triangle
+        BoundingBox meshBounds;
 
         public TriangleMesh()
             : base(Vector3.Zero, Matrix.Identity)
@@ -331,10 +317,8 @@ namespace JigLibX.Geometry
         {
             int count = triangleVertexIndices.Count;
             corners = new Vector3[count * 3];
-            boxMin = new Vector3[count];
-            boxMax = new Vector3[count];
-            meshMin = new Vector3(float.MaxValue);
-            meshMax = new Vector3(float.MinValue);
+            bounds = new BoundingBox[count];
+            meshBounds = new BoundingBox(new Vector3(float.MaxValue), new Vector3(float.MinValue));
             for (int t = 0; t < count; t++)
             {
                 TriangleVertexIndices tri = triangleVertexIndices[t];
@@ -342,28 +326,28 @@ namespace JigLibX.Geometry
                 corners[t * 3] = a;
                 corners[t * 3 + 1] = b;
                 corners[t * 3 + 2] = c;
-                boxMin[t] = Vector3.Min(a, Vector3.Min(b, c));
-                boxMax[t] = Vector3.Max(a, Vector3.Max(b, c));
-                meshMin = Vector3.Min(meshMin, boxMin[t]);
-                meshMax = Vector3.Max(meshMax, boxMax[t]);
+                bounds[t] = new BoundingBox(Vector3.Min(a, Vector3.Min(b, c)), Vector3.Max(a, Vector3.Max(b, c)));
+                meshBounds.Min = Vector3.Min(meshBounds.Min, bounds[t].Min);
+                meshBounds.Max = Vector3.Max(meshBounds.Max, bounds[t].Max);
             }
         }
 
         internal override void Collide(Vector3 centre, float radius, List<SurfaceContact> contacts)
         {
-            Vector3 low = centre - new Vector3(radius), high = centre + new Vector3(radius);
-            if (!Overlaps(low, high, meshMin, meshMax))
+            BoundingBox around = new BoundingBox(centre - new Vector3(radius), centre + new Vector3(radius));
+            if (!Overlaps(around, meshBounds))
                 return;
-            for (int t = 0; t < boxMin.Length; t++)
-                if (Overlaps(low, high, boxMin[t], boxMax[t]))
+            for (int t = 0; t < bounds.Length; t++)
+                if (Overlaps(around, bounds[t]))
                     CollideTriangle(centre, radius, corners[t * 3], corners[t * 3 + 1], corners[t * 3 + 2], contacts);
         }
 
-        static bool Overlaps(Vector3 lowA, Vector3 highA, Vector3 lowB, Vector3 highB)
+        // XNA's BoundingBox.Intersects(BoundingBox), which the XNA stand-in leaves out: the game does not call it.
+        static bool Overlaps(BoundingBox a, BoundingBox b)
         {
-            return lowA.X <= highB.X && highA.X >= lowB.X &&
-                   lowA.Y <= highB.Y && highA.Y >= lowB.Y &&
-                   lowA.Z <= highB.Z && highA.Z >= lowB.Z;
+            return a.Min.X <= b.Max.X && a.Max.X >= b.Min.X &&
+                   a.Min.Y <= b.Max.Y && a.Max.Y >= b.Min.Y &&
+                   a.Min.Z <= b.Max.Z && a.Max.Z >= b.Min.Z;
         }
     }
 }

@@ -24,8 +24,8 @@ namespace JigLibX.Physics
         const int MaxSubSteps = 64;
 
         readonly List<Body> bodies = new List<Body>();
-        readonly List<LocalSphere> localSpheres = new List<LocalSphere>();
-        readonly List<LocalSphere> worldSpheres = new List<LocalSphere>();
+        readonly List<BoundingSphere> localSpheres = new List<BoundingSphere>();
+        readonly List<BoundingSphere> worldSpheres = new List<BoundingSphere>();
         readonly List<MaterialProperties> sphereMaterials = new List<MaterialProperties>();
         readonly List<BodyContact> contacts = new List<BodyContact>();
         readonly Dictionary<CollisionSkin, bool> answers = new Dictionary<CollisionSkin, bool>();
@@ -84,7 +84,7 @@ namespace JigLibX.Physics
             sphereMaterials.Clear();
             skin.GetBoundingSpheres(localSpheres, sphereMaterials);
             float smallestRadius = float.MaxValue;
-            foreach (LocalSphere sphere in localSpheres)
+            foreach (BoundingSphere sphere in localSpheres)
                 smallestRadius = MathF.Min(smallestRadius, sphere.Radius);
 
             Vector3 acceleration = Gravity + (body.Mass > 0f ? body.Force / body.Mass : Vector3.Zero);
@@ -110,8 +110,8 @@ namespace JigLibX.Physics
 
                 worldSpheres.Clear();
                 Transform frame = body.transform;
-                foreach (LocalSphere sphere in localSpheres)
-                    worldSpheres.Add(new LocalSphere(frame.ToOuter(sphere.Centre), sphere.Radius));
+                foreach (BoundingSphere sphere in localSpheres)
+                    worldSpheres.Add(new BoundingSphere(frame.ToOuter(sphere.Center), sphere.Radius));
                 contacts.Clear();
                 CollisionSystem.FindContacts(skin, worldSpheres, sphereMaterials, answers, contacts);
                 if (contacts.Count > 0)
