@@ -25,9 +25,10 @@ namespace AvatarWrapper.Tests
 
         /// <summary>
         /// A new start of the program: a new game object over the given storage folder (a new
-        /// empty one when null), so a second harness on the same folder is the next start.
+        /// empty one when null), so a second harness on the same folder is the next start; in
+        /// the trial unless paid.
         /// </summary>
-        public GameHarness(string storageFolder = null)
+        public GameHarness(string storageFolder = null, bool paid = false)
         {
             TextScreen.Output = TextWriter.Null;
             StorageFolder = storageFolder ?? Path.Combine(Path.GetTempPath(), "aw-tests-" + Guid.NewGuid().ToString("N"));
@@ -35,23 +36,24 @@ namespace AvatarWrapper.Tests
 
             // What the previous start in this process left in the game's statics.
             SetStatic(typeof(PressStartScreen), "haveAskedForStorage", false);
+            SetPaid(paid);
             MainMenuScreen.FREEPLAY = false;
             MainMenuScreen.ShowHowToPlayAtStartup = true;
             OptionsMenuScreen.YAxisInverted = false;
             RumbleComponent.IsEnabled = true;
             GameplayScreen.LevelEndScreen_SetDefaultScores = true;
             // The previous game's content loading ends first, and its loader leaves the static event.
-            Thread loading = (Thread)typeof(MultithreadedLoading).GetField("loadingThread", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            Thread loading = GetStatic<Thread>(typeof(MultithreadedLoading), "loadingThread");
             if (loading != null)
                 loading.Join();
             SetStatic(typeof(MultithreadedLoading), "StuffToLoad", null);
-            ((System.Collections.IList)typeof(AwardComponent).GetField("awardPopUps", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+            GetStatic<System.Collections.IList>(typeof(AwardComponent), "awardPopUps").Clear();
 
             Game = new NetworkStateManagementGame();
             Game.Tick();
         }
 
-        public static void SetPaid(bool paid)
+        static void SetPaid(bool paid)
         {
             SetStatic(typeof(Guide), "isTrialMode", !paid);
         }
@@ -60,6 +62,12 @@ namespace AvatarWrapper.Tests
         {
             FieldInfo field = type.GetField(name, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
             field.SetValue(null, value);
+        }
+
+        public static T GetStatic<T>(Type type, string name)
+        {
+            FieldInfo field = type.GetField(name, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
+            return (T)field.GetValue(null);
         }
 
         public string Screen
@@ -99,16 +107,12 @@ namespace AvatarWrapper.Tests
         }
 
         /// <summary>
-        /// Ticks in wall-clock time for the given milliseconds.
+        /// Ticks as TickUntil until the last screen of type T is there and active; returns it.
         /// </summary>
-        public void Wait(int milliseconds)
+        public T TickUntilActive<T>(string what) where T : GameScreen
         {
-            int end = Environment.TickCount + milliseconds;
-            while (Environment.TickCount < end)
-            {
-                Game.Tick();
-                Thread.Sleep(2);
-            }
+            TickUntil(() => Find<T>() != null && Find<T>().IsActive, what);
+            return Find<T>();
         }
 
         /// <summary>
@@ -139,18 +143,36 @@ namespace AvatarWrapper.Tests
         }
 
         /// <summary>
-        /// The start-up as a player goes through it: skips the splash, waits for the renderer's
-        /// splash, skips the intro, presses A on "Press Start" and waits for the main menu.
+        /// The start-up as a player goes through it up to "Press Start": skips the splash, waits
+        /// for the renderer's splash and skips the intro.
         /// </summary>
-        public GameHarness StartToMainMenu()
+        public GameHarness StartToPressStart()
         {
             TickUntil(() => Find<SplashScreen>() != null, "splash");
             PressUntil(Buttons.A, () => Find<SplashScreen>() == null, "splash skipped");
             TickUntil(() => Find<IntroScreen>() != null, "intro");
             PressUntil(Buttons.Start, () => Find<PressStartScreen>() != null, "Press Start");
+            return this;
+        }
+
+        /// <summary>
+        /// The start-up up to "Press Start" (StartToPressStart), then A there and the wait for
+        /// the main menu.
+        /// </summary>
+        public GameHarness StartToMainMenu()
+        {
+            StartToPressStart();
             PressUntil(Buttons.A, () => Find<MainMenuScreen>() != null, "main menu");
             TickUntil(() => Find<MainMenuScreen>().IsActive && Screen.Contains("Get MANLY!"), "main menu shown");
             return this;
+        }
+
+        /// <summary>
+        /// Presses down until the menu's selection is on the given entry.
+        /// </summary>
+        public void SelectEntry(MenuScreen menu, int entry)
+        {
+            PressUntil(Buttons.DPadDown, () => menu.SelectedEntry == entry, "entry " + entry);
         }
 
         /// <summary>
@@ -162,7 +184,7 @@ namespace AvatarWrapper.Tests
             string[] entries = Screen.Split('\n');
             int target = Array.IndexOf(entries, text) - Array.IndexOf(entries, "Get MANLY!");
             Assert.True(target >= 0, "no entry " + text + " in\n" + Screen);
-            PressUntil(Buttons.DPadDown, () => menu.SelectedEntry == target, "entry " + text);
+            SelectEntry(menu, target);
             Press(Buttons.A);
         }
 
@@ -177,15 +199,14 @@ namespace AvatarWrapper.Tests
                 SelectMainMenuEntry(mainMenuEntry);
             if (Find<AvatarSelectionScreen>() == null)
             {
-                TickUntil(() => Find<LevelSelectScreen>()?.IsActive == true, "level select");
+                TickUntilActive<LevelSelectScreen>("level select");
                 PressUntil(Buttons.A, () => Find<AvatarSelectionScreen>() != null, "avatar selection");
             }
-            TickUntil(() => Find<AvatarSelectionScreen>().IsActive, "avatar selection shown");
+            TickUntilActive<AvatarSelectionScreen>("avatar selection shown");
             PressUntil(Buttons.A, () => Find<GameplayIntroScreen>() != null, "gameplay intro");
             PressUntil(Buttons.Start, () => Find<GameplayScreen>() != null, "level");
             PressUntil(Buttons.A, () => Find<ControlsMenuScreen>() == null, "How to Play closed");
-            TickUntil(() => Find<GameplayScreen>().IsActive, "level running");
-            return Find<GameplayScreen>();
+            return TickUntilActive<GameplayScreen>("level running");
         }
     }
 }

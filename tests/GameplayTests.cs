@@ -15,11 +15,11 @@ namespace AvatarWrapper.Tests
     {
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
 
-        static T Get<T>(object owner, string name, Type type = null) =>
-            (T)(type ?? owner.GetType()).GetField(name, Any).GetValue(owner);
+        static T Get<T>(object owner, string name) =>
+            (T)owner.GetType().GetField(name, Any).GetValue(owner);
 
         /// <summary>How dark the lightning made the screen (only while a bolt strikes).</summary>
-        static float Dim() => Get<LightningManager>(null, "lightningManager", typeof(GameplayScreen)).ScreenDimVal;
+        static float Dim() => GameHarness.GetStatic<LightningManager>(typeof(GameplayScreen), "lightningManager").ScreenDimVal;
 
         /// <summary>Calls lightning (A) the given times, a lightning apart; returns how many struck.</summary>
         static int Strikes(GameHarness game, int presses)
@@ -60,7 +60,7 @@ namespace AvatarWrapper.Tests
         {
             GameHarness game = new GameHarness().StartToMainMenu();
             game.SelectMainMenuEntry("Get MANLY!");
-            game.TickUntil(() => game.Find<LevelSelectScreen>()?.IsActive == true, "level select");
+            game.TickUntilActive<LevelSelectScreen>("level select");
             Assert.Equal(3, game.Screen.Split('\n').Count(l => l == "LOCKED"));
             game.Press(Buttons.DPadRight);
             game.PressUntil(Buttons.A, () => game.Screen.Contains("Fiji is not available in the trial!"), "buy box");
@@ -119,11 +119,11 @@ namespace AvatarWrapper.Tests
 
             // X retries: a new run of the level, to its end again; B then leaves for the menu.
             game.PressUntil(Buttons.X, () => game.Find<GameplayScreen>() != null, "retry");
-            game.TickUntil(() => game.Find<GameplayScreen>().IsActive, "the new run");
+            game.TickUntilActive<GameplayScreen>("the new run");
             Assert.NotSame(level, game.Find<GameplayScreen>());
             Assert.Contains("Acme Man Blast: 0\nTime left: 90\nLightning: 5", game.Screen);
             TickTo(game, () => game.Find<LevelEndScreen>() != null);
-            game.TickUntil(() => game.Find<LevelEndScreen>().IsActive, "level end");
+            game.TickUntilActive<LevelEndScreen>("level end");
             game.PressUntil(Buttons.B, () => game.Find<MainMenuScreen>() != null, "main menu");
             game.TickUntil(() => game.Screen.Contains("Get MANLY!"), "main menu shown");
         }
@@ -156,8 +156,7 @@ namespace AvatarWrapper.Tests
 
             game.PressUntil(Buttons.Start, () => game.Find<PauseMenuScreen>() != null, "pause menu");
             PauseMenuScreen pause = game.Find<PauseMenuScreen>();
-            while (pause.SelectedEntry != 6)
-                game.Press(Buttons.DPadDown);
+            game.SelectEntry(pause, 6);
             game.PressUntil(Buttons.A, () => game.Screen.Contains("Are you sure you\nwant to quit?"), "confirm box");
             game.PressUntil(Buttons.A, () => game.Find<MainMenuScreen>() != null, "main menu");
             Assert.Null(game.Find<GameplayScreen>());

@@ -21,11 +21,7 @@ namespace AvatarWrapper.Tests
             }
             AwardComponent.AwardList = new List<AwardComponent.Award>();
 
-            GameHarness game = new GameHarness(folder);
-            game.TickUntil(() => game.Find<SplashScreen>() != null, "splash");
-            game.PressUntil(Buttons.A, () => game.Find<SplashScreen>() == null, "splash skipped");
-            game.TickUntil(() => game.Find<IntroScreen>() != null, "intro");
-            game.PressUntil(Buttons.Start, () => game.Find<PressStartScreen>() != null, "Press Start");
+            GameHarness game = new GameHarness(folder).StartToPressStart();
             game.PressUntil(Buttons.A, () => game.Find<SaveGameScreen>() != null, "loading popup");
             game.TickUntil(() => game.Screen.Contains("Loading..."), "Loading... shown");
             Assert.Equal(StorageDeviceState.Selected, StorageComponent.GetStorageState());
@@ -168,8 +164,7 @@ namespace AvatarWrapper.Tests
         static OptionsMenuScreen OpenOptionsFromMainMenu(GameHarness game)
         {
             game.SelectMainMenuEntry("Options");
-            game.TickUntil(() => game.Find<OptionsMenuScreen>() != null && game.Find<OptionsMenuScreen>().IsActive, "options");
-            return game.Find<OptionsMenuScreen>();
+            return game.TickUntilActive<OptionsMenuScreen>("options");
         }
 
         /// <summary>
@@ -177,8 +172,7 @@ namespace AvatarWrapper.Tests
         /// </summary>
         static void Press(GameHarness game, MenuScreen menu, int entry, Buttons button)
         {
-            while (menu.SelectedEntry != entry)
-                game.Press(Buttons.DPadDown);
+            game.SelectEntry(menu, entry);
             game.Press(button);
         }
 
@@ -194,22 +188,16 @@ namespace AvatarWrapper.Tests
         }
 
         /// <summary>
-        /// Starts Get MANLY! on the first mountain with a random avatar, skips the gameplay intro
-        /// and pauses the level with Start.
+        /// Starts Get MANLY! on the first mountain (How to Play at start-up turned off) and
+        /// pauses the level with Start.
         /// </summary>
         static GameHarness StartLevelAndPause()
         {
             GameHarness game = new GameHarness().StartToMainMenu();
             MainMenuScreen.ShowHowToPlayAtStartup = false;
-            game.SelectMainMenuEntry("Get MANLY!");
-            game.TickUntil(() => game.Find<LevelSelectScreen>() != null && game.Find<LevelSelectScreen>().IsActive, "level select");
-            game.PressUntil(Buttons.A, () => game.Find<AvatarSelectionScreen>() != null, "avatar selection");
-            game.TickUntil(() => game.Find<AvatarSelectionScreen>().IsActive, "avatar selection active");
-            game.PressUntil(Buttons.A, () => game.Find<GameplayIntroScreen>() != null, "gameplay intro");
-            game.PressUntil(Buttons.Start, () => game.Find<GameplayScreen>() != null, "gameplay");
-            game.TickUntil(() => game.Find<GameplayScreen>().IsActive, "gameplay active");
+            game.StartLevel();
             game.PressUntil(Buttons.Start, () => game.Find<PauseMenuScreen>() != null, "pause menu");
-            game.TickUntil(() => game.Find<PauseMenuScreen>().IsActive, "pause menu active");
+            game.TickUntilActive<PauseMenuScreen>("pause menu active");
             return game;
         }
     }

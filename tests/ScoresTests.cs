@@ -16,7 +16,7 @@ namespace AvatarWrapper.Tests
         {
             LevelSettings.Set(level);
             LoadingScreen.Load(ScreenManager.screenManager, false, PlayerIndex.One, new LevelEndScreen(score));
-            game.TickUntil(() => game.Find<LevelEndScreen>() != null && game.Find<LevelEndScreen>().IsActive, "level end");
+            game.TickUntilActive<LevelEndScreen>("level end");
         }
 
         static void SaveScoreToHall(GameHarness game, string title)
@@ -28,86 +28,62 @@ namespace AvatarWrapper.Tests
         [Fact]
         public void PaidLevelEndSavesTheScoreAndTheHallListsItAgainAfterARestart()
         {
-            GameHarness.SetPaid(true);
-            try
-            {
-                GameHarness game = new GameHarness().StartToMainMenu();
-                EndLevel(game, LevelEnviron.Fiji, 7);
-                SaveScoreToHall(game, "Hall of Manliness - Fiji");
-                string today = DateTime.Now.ToShortDateString();
-                Assert.Contains(" 1. Player1               7  " + today + "  NEW!", game.Screen.Split('\n'));
+            GameHarness game = new GameHarness(paid: true).StartToMainMenu();
+            EndLevel(game, LevelEnviron.Fiji, 7);
+            SaveScoreToHall(game, "Hall of Manliness - Fiji");
+            string today = DateTime.Now.ToShortDateString();
+            Assert.Contains(" 1. Player1               7  " + today + "  NEW!", game.Screen.Split('\n'));
 
-                game.PressUntil(Buttons.B, () => game.Find<MainMenuScreen>() != null, "main menu");
-                EndLevel(game, LevelEnviron.Fiji, 12);
-                SaveScoreToHall(game, "Hall of Manliness - Fiji");
-                string[] lines = game.Screen.Split('\n');
-                Assert.Contains(" 1. Player1              12  " + today + "  NEW!", lines);
-                Assert.Contains(" 2. Player1               7  " + today, lines);
+            game.PressUntil(Buttons.B, () => game.Find<MainMenuScreen>() != null, "main menu");
+            EndLevel(game, LevelEnviron.Fiji, 12);
+            SaveScoreToHall(game, "Hall of Manliness - Fiji");
+            string[] lines = game.Screen.Split('\n');
+            Assert.Contains(" 1. Player1              12  " + today + "  NEW!", lines);
+            Assert.Contains(" 2. Player1               7  " + today, lines);
 
-                new GameHarness(game.StorageFolder).StartToMainMenu();
-                List<Highscore> fiji = HighscoreComponent.Global.GetScores("2");
-                Assert.Equal(new long[] { 12, 7 }, new[] { fiji[0].Score, fiji[1].Score });
-            }
-            finally
-            {
-                GameHarness.SetPaid(false);
-            }
+            new GameHarness(game.StorageFolder, paid: true).StartToMainMenu();
+            List<Highscore> fiji = HighscoreComponent.Global.GetScores("2");
+            Assert.Equal(new long[] { 12, 7 }, new[] { fiji[0].Score, fiji[1].Score });
         }
 
         [Fact]
         public void PaidHallFromTheMainMenuShowsMatterhornThenTheOtherLevels()
         {
-            GameHarness.SetPaid(true);
-            try
-            {
-                GameHarness game = new GameHarness().StartToMainMenu();
-                DateTime when;
-                HighscoreComponent.Global.SetNewScore(PlayerIndex.One, PlayerIndex.One, "Denali Dan", 9, "3", false, out when);
+            GameHarness game = new GameHarness(paid: true).StartToMainMenu();
+            DateTime when;
+            HighscoreComponent.Global.SetNewScore(PlayerIndex.One, PlayerIndex.One, "Denali Dan", 9, "3", false, out when);
 
-                game.SelectMainMenuEntry("Hall of Manliness");
-                game.TickUntil(() => game.Screen.Contains("Hall of Manliness - Matterhorn"), "Matterhorn's board");
-                Assert.DoesNotContain("Denali Dan", game.Screen);
+            game.SelectMainMenuEntry("Hall of Manliness");
+            game.TickUntil(() => game.Screen.Contains("Hall of Manliness - Matterhorn"), "Matterhorn's board");
+            Assert.DoesNotContain("Denali Dan", game.Screen);
 
-                game.Press(Buttons.DPadRight);
-                game.Press(Buttons.DPadRight);
-                Assert.Contains("Hall of Manliness - Denali", game.Screen);
-                Assert.Contains(" 1. Denali Dan", game.Screen);
+            game.Press(Buttons.DPadRight);
+            game.Press(Buttons.DPadRight);
+            Assert.Contains("Hall of Manliness - Denali", game.Screen);
+            Assert.Contains(" 1. Denali Dan", game.Screen);
 
-                game.Press(Buttons.DPadLeft);
-                game.Press(Buttons.DPadLeft);
-                game.Press(Buttons.DPadLeft);
-                Assert.Contains("Hall of Manliness - Cyprus", game.Screen);
+            game.Press(Buttons.DPadLeft);
+            game.Press(Buttons.DPadLeft);
+            game.Press(Buttons.DPadLeft);
+            Assert.Contains("Hall of Manliness - Cyprus", game.Screen);
 
-                game.PressUntil(Buttons.B, () => game.Find<HighScoreScreen>() == null, "Hall closed");
-                Assert.True(game.Find<MainMenuScreen>().IsActive);
-            }
-            finally
-            {
-                GameHarness.SetPaid(false);
-            }
+            game.PressUntil(Buttons.B, () => game.Find<HighScoreScreen>() == null, "Hall closed");
+            Assert.True(game.Find<MainMenuScreen>().IsActive);
         }
 
         [Fact]
         public void LevelEndUnlocksTheAwardForTheScoreAndTheAwardsScreenListsItAfterARestart()
         {
-            GameHarness.SetPaid(true);
-            try
-            {
-                GameHarness game = new GameHarness().StartToMainMenu();
-                EndLevel(game, LevelEnviron.Matterhorn, 5);
-                game.TickUntil(() => game.Screen.Contains("Awardment Unlocked!"), "award toast");
-                game.TickUntil(() => game.Screen.Contains("MAN-boy award - 4a"), "award toast title");
+            GameHarness game = new GameHarness(paid: true).StartToMainMenu();
+            EndLevel(game, LevelEnviron.Matterhorn, 5);
+            game.TickUntil(() => game.Screen.Contains("Awardment Unlocked!"), "award toast");
+            game.TickUntil(() => game.Screen.Contains("MAN-boy award - 4a"), "award toast title");
 
-                game = new GameHarness(game.StorageFolder).StartToMainMenu();
-                game.SelectMainMenuEntry("Awards");
-                game.TickUntil(() => game.Screen.Contains("Awardments Unlocked: 1 / 8"), "Awards screen");
-                Assert.Contains("MAN-boy award (4a)", game.Screen);
-                Assert.Contains("Completed by Player1", game.Screen);
-            }
-            finally
-            {
-                GameHarness.SetPaid(false);
-            }
+            game = new GameHarness(game.StorageFolder, paid: true).StartToMainMenu();
+            game.SelectMainMenuEntry("Awards");
+            game.TickUntil(() => game.Screen.Contains("Awardments Unlocked: 1 / 8"), "Awards screen");
+            Assert.Contains("MAN-boy award (4a)", game.Screen);
+            Assert.Contains("Completed by Player1", game.Screen);
         }
 
         [Fact]
