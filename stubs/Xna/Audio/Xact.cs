@@ -6,6 +6,9 @@ namespace Microsoft.Xna.Framework.Audio
     {
         public AudioEngine(string settingsFile) { }
 
+        /// <summary>Cues here change state at once, so there is nothing left to process.</summary>
+        public void Update() { }
+
         public AudioCategory GetCategory(string name)
         {
             return new AudioCategory();

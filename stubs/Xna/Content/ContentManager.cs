@@ -2,7 +2,7 @@
 // load returns a blank placeholder of the asked type (a Curve holds 1 everywhere), except a Model whose RootDirectory/name.obj exists:
 // its mesh (Wavefront OBJ subset: "v x y z", "f a b c", 1-based) becomes the model's Tag as
 // Dictionary<string, object> { "Vertices": Vector3[], "Indices": int[] }. Names take '\' or '/'; each
-// asset is made once and cached; the game's loader threads load while the loop runs, so loads lock.
+// asset is made once and cached until Unload; the game's loader threads load while the loop runs, so loads lock.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -46,6 +46,21 @@ namespace Microsoft.Xna.Framework.Content
                     loaded.Add(key, asset);
                 }
                 return (T)asset;
+            }
+        }
+
+        /// <summary>Disposes every disposable asset loaded so far and forgets them all; later loads make them anew.</summary>
+        public virtual void Unload()
+        {
+            lock (sync)
+            {
+                foreach (object asset in loaded.Values)
+                {
+                    IDisposable disposable = asset as IDisposable;
+                    if (disposable != null)
+                        disposable.Dispose();
+                }
+                loaded.Clear();
             }
         }
 

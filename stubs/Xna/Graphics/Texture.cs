@@ -1,10 +1,21 @@
 // Stand-in for XNA Framework 3.1 (Microsoft.Xna.Framework.Graphics): Texture, Texture2D, RenderTarget,
-// RenderTarget2D and ResolveTexture2D. They hold their size and format and no pixels.
+// RenderTarget2D and ResolveTexture2D. They hold their size and format and no pixels; Dispose only marks them
+// disposed.
 using System;
 
 namespace Microsoft.Xna.Framework.Graphics
 {
-    public abstract class Texture
+    public abstract class GraphicsResource : IDisposable
+    {
+        public bool IsDisposed { get; private set; }
+
+        public void Dispose()
+        {
+            IsDisposed = true;
+        }
+    }
+
+    public abstract class Texture : GraphicsResource
     {
         internal Texture() { }
     }
@@ -37,7 +48,7 @@ namespace Microsoft.Xna.Framework.Graphics
         }
     }
 
-    public abstract class RenderTarget
+    public abstract class RenderTarget : GraphicsResource
     {
         internal RenderTarget(int width, int height)
         {
