@@ -42,6 +42,13 @@ namespace AvatarWrapper
                 ButtonPromptsComponent.ButtonPromptPosition.BottomLeft);
         }
 
+        public override void UnloadContent()
+        {
+            base.UnloadContent();
+            if (backTex != null)
+                backTex.Dispose();
+        }
+
         public override void OnTransitionOff()
         {
             base.OnTransitionOff();

@@ -104,7 +104,7 @@ namespace AvatarWrapper
                 IsVisible = true;
             }
 
-            if (Control.Input.buttonhit_A)
+            if (Control.Input.buttonhit_A && isFinished == false)
             {
                 SoundComponent.PlaySound(GameSound.MenuSelect2);
                 Control.ControllingPlayer = player;

@@ -46,7 +46,7 @@ namespace AvatarWrapper
 
         public override void UnloadContent()
         {
-
+            base.UnloadContent();
         }
 
         #endregion

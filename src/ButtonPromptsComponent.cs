@@ -323,7 +323,8 @@ namespace AvatarWrapper
 
                     Rectangle newRect = new Rectangle((int)offsettedPosition.X, (int)offsettedPosition.Y, (int)b.size.X, (int)b.size.Y);
 
-                    b.texture = GetTextureFromChar(b.kind);
+                    if (b.kind != 0)
+                        b.texture = GetTextureFromChar(b.kind);
                     if (ContentHasLoaded && spriteBatch != null)
                     {
                         spriteBatch.Begin();

@@ -6,10 +6,10 @@ namespace AvatarWrapper
 {
     public static class CharExtensions
     {
-        public static string[] charsInStringFormat = new string[65535];
+        public static string[] charsInStringFormat = new string[65536];
         static CharExtensions()
         {
-            for (int ix = 0; ix < 65535; ix++)
+            for (int ix = 0; ix < 65536; ix++)
             {
                 charsInStringFormat[ix] = ((char)ix).ToString();
             }

@@ -60,6 +60,7 @@ namespace AvatarWrapper
 			set
 			{
 				activeThisFrame = value;
+				activeAtAll = value;
 			}
 		}
 
@@ -234,6 +235,7 @@ namespace AvatarWrapper
 			if(mh1.IsActive && mh2.IsActive)
 			{
 				retVal = true;
+				activeAtAll = true;
 				if(haveCanceled == false)
 				{
 					haveCanceled = true;
@@ -245,7 +247,7 @@ namespace AvatarWrapper
 					setFirstTime = true;
 				}
 
-				if(BothDownLastFrame == true)
+				if(BothDownLastFrame == false)
 				{
 					activeThisFrame = true;
 				}
@@ -259,13 +261,14 @@ namespace AvatarWrapper
 					}
 				}
 
-				BothDownLastFrame = false;
+				BothDownLastFrame = true;
 			}
 			else
 			{
 				haveCanceled = false;
+				setFirstTime = false;
 				retVal = false;
-				BothDownLastFrame = true;
+				BothDownLastFrame = false;
 			}
 			return retVal;
 		}

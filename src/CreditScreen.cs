@@ -124,6 +124,7 @@ namespace AvatarWrapper
 
         public override void UnloadContent()
         {
+            base.UnloadContent();
         }
 
         public override void Update(GameTime gameTime, bool otherScreenHasFocus, bool coveredByOtherScreen)

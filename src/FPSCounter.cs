@@ -25,7 +25,6 @@ namespace AvatarWrapper
         public override void Update(GameTime gameTime)
         {
             base.Update(gameTime);
-            UpdateManual(gameTime);
         }
 
         public static void UpdateManual(GameTime gameTime)
@@ -48,6 +47,7 @@ namespace AvatarWrapper
         {
             base.Draw(gameTime);
 
+            UpdateManual(gameTime);
             ManualDraw();
         }
 

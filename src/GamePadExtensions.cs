@@ -98,7 +98,7 @@ namespace AvatarWrapper
                     }
                 case Buttons.LeftThumbstickUp:
                     {
-                        k = Keys.A;
+                        k = Keys.W;
                         break;
                     }
                 case Buttons.LeftTrigger:

@@ -183,7 +183,11 @@ namespace AvatarWrapper
             InitContent();
             timeSinceStart = Environment.TickCount;
         }
-        public virtual void UnloadContent() { }
+        public virtual void UnloadContent()
+        {
+            // Frees what this screen's ContentManager loaded; a later LoadContent loads it again.
+            Content.Unload();
+        }
         #endregion
         #region Updating
         public virtual void Update(GameTime gameTime, bool otherScreenHasFocus,
@@ -520,10 +524,10 @@ namespace AvatarWrapper
             Rectangle Vertical = new Rectangle((int)x, (int)y, thickness, (int)height);
             Rectangle Rigth = new Rectangle((int)(x + width - thickness), (int)y, thickness, (int)height);
             Rectangle Bottom = new Rectangle((int)x, (int)(y + height - thickness), (int)width, thickness);
-            spriteBatch.Draw(blank, Horizontal, new Color(c, GetAlpha(c.A)));
-            spriteBatch.Draw(blank, Vertical, new Color(c, GetAlpha(c.A)));
-            spriteBatch.Draw(blank, Rigth, new Color(c, GetAlpha(c.A)));
-            spriteBatch.Draw(blank, Bottom, new Color(c, GetAlpha(c.A)));
+            spriteBatch.Draw(blank, Horizontal, new Color(c, GetAlpha(c.A / 255f)));
+            spriteBatch.Draw(blank, Vertical, new Color(c, GetAlpha(c.A / 255f)));
+            spriteBatch.Draw(blank, Rigth, new Color(c, GetAlpha(c.A / 255f)));
+            spriteBatch.Draw(blank, Bottom, new Color(c, GetAlpha(c.A / 255f)));
         }
         /// <summary>
         /// Gets the Milliseconds since the system started.

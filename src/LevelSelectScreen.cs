@@ -74,6 +74,12 @@ namespace AvatarWrapper
             }
         }
 
+        public override void UnloadContent()
+        {
+            base.UnloadContent();
+            foreach (LevelPreview level in levelPreviews)
+                level.rt.Dispose();
+        }
         #endregion
         public override void OnTransitionOff()
         {
@@ -231,7 +237,7 @@ namespace AvatarWrapper
             const int Height = 300;
             Model model;
             public LevelEnviron environ;
-            RenderTarget2D rt;
+            public RenderTarget2D rt;
             Matrix mScale = Matrix.Identity;
             Matrix projection = Matrix.CreatePerspectiveFieldOfView(MathHelper.PiOver4, 1, 1.0f, 10000.0f);
             double camAngle = 0.0f;

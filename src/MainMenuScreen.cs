@@ -287,17 +287,18 @@ namespace AvatarWrapper
 
                     if (File.Exists(filePath))
                     {
-                        FileStream fs = File.OpenRead(filePath);
-                        BinaryReader br = new BinaryReader(fs);
+                        using (FileStream fs = File.OpenRead(filePath))
+                        using (BinaryReader br = new BinaryReader(fs))
+                        {
+                            SoundComponent.SoundVolume = (int)br.ReadSingle();
+                            SoundComponent.MusicVolume = br.ReadSingle();
+                            RumbleComponent.IsEnabled = br.ReadBoolean();
+                            OptionsMenuScreen.YAxisInverted = br.ReadBoolean();
+                            ShowHowToPlayAtStartup = br.ReadBoolean();
 
-                        SoundComponent.SoundVolume = (int)br.ReadSingle();
-                        SoundComponent.MusicVolume = br.ReadSingle();
-                        RumbleComponent.IsEnabled = br.ReadBoolean();
-                        OptionsMenuScreen.YAxisInverted = br.ReadBoolean();
-                        ShowHowToPlayAtStartup = br.ReadBoolean();
-
-                        br.Close();
-                        fs.Close();
+                            br.Close();
+                            fs.Close();
+                        }
                     }
                 }
             }

@@ -13,10 +13,10 @@ namespace AvatarWrapper
         //E.g. if 75 is the value, put in 0 and 100.
         public static float InvertRange(float value, float rangeMin, float rangeMax)
         {
-            // Reduces to rangeMax - value; e.g. 75 in 0..100 gives (1 - 0.75) * 100 = 25.
-            float fin = value / rangeMax;
+            // Reduces to rangeMin + rangeMax - value; e.g. 75 in 0..100 gives (1 - 0.75) * 100 = 25.
+            float fin = (value - rangeMin) / (rangeMax - rangeMin);
             fin = 1 - fin;
-            return fin * rangeMax;
+            return rangeMin + fin * (rangeMax - rangeMin);
         }
 
         /// <summary>

@@ -180,7 +180,7 @@ namespace AvatarWrapper
             {
                 curAlpha += 0.02f;
             }
-            if (curAlpha > destAlpha)
+            else if (curAlpha > destAlpha)
             {
                 curAlpha -= 0.03f;
             }
@@ -283,7 +283,7 @@ namespace AvatarWrapper
                             c = new Color(64, 255, 64);
                             break;
                         default:
-                            c = new Color(0, 255 - (((float)j - 4) * 45), 0);
+                            c = new Color(0, (255 - (((float)j - 4) * 45)) / 255f, 0);
                             break;
                     }
                     // Each row is drawn 20 px above the one before, at half scale and with alpha
@@ -296,7 +296,7 @@ namespace AvatarWrapper
                         matrixDrops.RemoveAt(i);
                         i--;
                         causeRemoveSymbol = true;
-                        j--;
+                        break;
                     }
                 }       
             }

@@ -80,12 +80,15 @@ namespace AvatarWrapper
 
         public void RemoveMessages()
         {
-            if (messages.Count == 0)
-                return;
-
-            foreach (NotificationMessage m in messages)
+            lock (syncObject)
             {
-                m.Age = showTime;
+                if (messages.Count == 0)
+                    return;
+
+                foreach (NotificationMessage m in messages)
+                {
+                    m.Age = showTime;
+                }
             }
         }
 

@@ -249,13 +249,15 @@ namespace AvatarWrapper
             string messageText = MessageText;
 
             Vector2 TitleSize = this.ScreenManager.Font.MeasureString(topMessageText);
-            Vector2 TitleCenter = new Vector2(TitleSize.X, TitleSize.Y);
+            Vector2 TitleCenter = new Vector2(TitleSize.X / 2, TitleSize.Y / 2);
+            Vector2 MessageSize = this.ScreenManager.Font.MeasureString(messageText);
+            Vector2 MessageCenter = new Vector2(MessageSize.X / 2, MessageSize.Y / 2);
 
             SpriteBatch.DrawString(this.ScreenManager.Font, topMessageText, new Vector2((float)rect.Center.X, (float)(rect.Top + 40)),
                 Color.White, 0f, TitleCenter, 0.5f, SpriteEffects.None, 0f);
 
             SpriteBatch.DrawString(this.ScreenManager.Font, messageText, new Vector2((float)rect.Center.X, (float)(rect.Bottom - 40)),
-                Color.White, 0f, TitleCenter, 0.5f, SpriteEffects.None, 0f);
+                Color.White, 0f, MessageCenter, 0.5f, SpriteEffects.None, 0f);
 
 
             this.SpriteBatch.End();

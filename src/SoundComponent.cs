@@ -185,11 +185,15 @@ namespace AvatarWrapper
         }
 
         /// <summary>
-        /// Delayed sounds play only while the game keeps updating this component.
+        /// Delayed sounds play, and the audio engine processes cues and volumes, only while the
+        /// game keeps updating this component; the engine is there once the loader thread has run
+        /// Load.
         /// </summary>
         public override void Update(GameTime gameTime)
         {
             base.Update(gameTime);
+            if (audioEngine != null)
+                audioEngine.Update();
             UpdateGameSoundQueue();
         }
 
@@ -288,7 +292,7 @@ namespace AvatarWrapper
         /// <summary>
         /// Collects the indexes of all effects registered for the sound into the scratch buffer,
         /// then plays one of them chosen uniformly. For BodyHit the buffer holds 43 indexes and
-        /// rand.Next(0, 43) picks one.
+        /// rand.Next(0, 43) picks one. A sound with no effect plays nothing.
         /// </summary>
         public static void PlaySound(GameSound sound)
         {
@@ -304,10 +308,6 @@ namespace AvatarWrapper
                 int randIndex = rand.Next(0, enabledSoundEffects);
                 soundEffects[tmpValidSoundEffectList[randIndex]].effect.Play(normalizeSoundVolume, 0.0f, 0.0f);
             }
-            else
-            {
-                soundEffects[tmpValidSoundEffectList[0]].effect.Play(normalizeSoundVolume, 0.0f, 0.0f);
-            }
         }
 
         private static void PlayInstance(SoundEffect se)
@@ -321,6 +321,11 @@ namespace AvatarWrapper
         public static void StopMusic()
         {
             MediaPlayer.Stop();
+            foreach (Cue cue in GameMusicCues.Values)
+            {
+                if (cue.IsPlaying)
+                    cue.Stop(AudioStopOptions.AsAuthored);
+            }
         }
 
         /// <summary>

@@ -83,7 +83,7 @@ namespace AvatarWrapper
                     allowinput = true;
                 }
             }
-            if (allowinput) //force sunburn to load and then move on
+            if (allowinput && !IsExiting) //force sunburn to load and then move on, once
             {
 
                 ExitScreen(); 

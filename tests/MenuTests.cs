@@ -50,10 +50,21 @@ namespace AvatarWrapper.Tests
             game.SelectMainMenuEntry("Options");
             game.TickUntil(() => game.Find<OptionsMenuScreen>() != null && game.Screen.Contains("Rumble"), "options");
             Assert.False(menu.IsActive);
+            OptionsMenuScreen options = game.Find<OptionsMenuScreen>();
             game.PressUntil(Buttons.B, () => game.Find<OptionsMenuScreen>() == null, "options closed");
+            Assert.True(options.Blank.IsDisposed, "a removed screen unloads its content");
             WaitForMenu();
             Assert.Same(menu, Menu);
             Assert.Equal(4, menu.SelectedEntry);
+        }
+
+        [Fact]
+        public void ADiagonalPressIsOneDiagonalMoveAndHeldDirection()
+        {
+            InputFeed.Press(Buttons.DPadDown | Buttons.DPadRight);
+            game.Tick();
+            Assert.Equal(new Vector2(1, 1), Control.Input.Velocity);
+            Assert.Equal(new Vector2(1, 1), Control.Input.dir);
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
@@ -17,6 +18,22 @@ namespace AvatarWrapper.Tests
                                              "Credits", "Buy Game!", "Tell a Friend", "More Games", "Exit" })
                 Assert.Contains(entry, game.Screen);
             Assert.Equal(StorageDeviceState.Selected, StorageComponent.GetStorageState());
+        }
+
+        [Fact]
+        public void APressHeldOverSeveralFramesSkipsTheSplashOnce()
+        {
+            GameHarness game = new GameHarness();
+            game.TickUntil(() => game.Find<SplashScreen>() != null && game.Find<SplashScreen>().IsActive, "splash");
+            InputFeed.Press(Buttons.A);
+            HashSet<LoadingScreen> loaders = new HashSet<LoadingScreen>();
+            for (int i = 0; i < InputFeed.HoldFrames + 2; i++)
+            {
+                game.Tick();
+                if (game.Find<LoadingScreen>() != null)
+                    loaders.Add(game.Find<LoadingScreen>());
+            }
+            Assert.Single(loaders);
         }
 
         [Fact]
