@@ -203,18 +203,17 @@ namespace AvatarWrapper
                     if (score >= a.Points)
                     {
                         curAward = a;
+                        curAward.HasGotten = true;
+                        curAward.gotWhen = DateTime.Now;
+                        curAward.GamerWhoGotIt = gt;
+                        curAward.Hidden = false;
+                        Notify(curAward.Title, pi, curAward.Points);
                     }
                 }
             }
 
             if (curAward != null)
             {
-
-                curAward.HasGotten = true;
-                curAward.gotWhen = DateTime.Now;
-                curAward.GamerWhoGotIt = gt;
-                curAward.Hidden = false;
-                Notify(curAward.Title, pi, curAward.Points);
                 Save();
             }
         }

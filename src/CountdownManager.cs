@@ -56,6 +56,7 @@ namespace AvatarWrapper
                 if (display[i].time > 1500)
                 {
                     display.RemoveAt(i);
+                    i--;
                 }
                 else
                 {
@@ -105,9 +106,9 @@ namespace AvatarWrapper
                     case State.TransitioningOn:
                         alpha += 0.1f * trans;
                         scale += 0.05f * trans;
-                        if (alpha >= 1f * trans)
+                        if (alpha >= 1f)
                         {
-                            alpha = 1f * trans;
+                            alpha = 1f;
                             state++;
                         }
                         break;

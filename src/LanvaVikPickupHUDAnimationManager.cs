@@ -103,7 +103,7 @@ namespace AvatarWrapper
         {
             for (int i = 0; i < activeComments.Count; i++)
             {
-                bool killed = activeComments[i].Update(gameTime);
+                bool killed = activeComments[i].Update(gameTime) || activeComments[i].IsFinishedTransitioning;
                 if (killed)
                 {
                     activeComments.RemoveAt(i);

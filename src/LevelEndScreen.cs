@@ -62,13 +62,13 @@ namespace AvatarWrapper
 
             int distFromScore = (int)(score * 0.08f);
 
-            if (distFromScore < 1)
+            if (distFromScore < 1 && score > 0)
                 distFromScore = 1;
 
             int minus = -distFromScore; int plus = distFromScore;
 
             for (int i = 0; i < scores.Length; i++)
-                scores[i] = score + rnd.Next(minus, plus);
+                scores[i] = score + rnd.Next(minus, plus + 1);
 
             // if in Trial Mode, don't add main menu button
             if (Guide.IsTrialMode)

@@ -39,12 +39,12 @@ namespace AvatarWrapper
             graphicsDevice = GraphicsDevice;
         }
         /// <summary>
-        /// Delegates to the four-argument constructor, then turns on AutoFaceCamera.
+        /// Delegates to the four-argument constructor, then sets AutoFaceCamera as asked.
         /// </summary>
         public Sprite(Texture2D tex, float width, float height, float textureScale, bool AlwaysFacesCamera) :
             this(tex, width, height, textureScale)
         {
-            AutoFaceCamera = true;
+            AutoFaceCamera = AlwaysFacesCamera;
         }
         /// <summary>
         /// Cloning gives this sprite its own parameter values, so setting World or tex here does
@@ -112,7 +112,7 @@ namespace AvatarWrapper
             {
                 if (prevAlpha != Alpha)
                 {
-
+                    customEffect.Parameters["worldAlpha"].SetValue(Alpha);
                     prevAlpha = Alpha;
                 }
 

@@ -178,7 +178,7 @@ namespace AvatarWrapper
             foreach (var additive in addtitiveObjectQueue)
             {
 
-                SubmitAlphaObject(additive.model, additive.world, additive.AbsoluteBoneTransforms, additive.CastShadows, 1f, ObjectLifeSpan.Frame);
+                SubmitAlphaObject(additive.model, additive.world, additive.AbsoluteBoneTransforms, additive.CastShadows, additive.Alpha, ObjectLifeSpan.Frame);
             }
             addtitiveObjectQueue.Clear();
 
@@ -201,9 +201,7 @@ namespace AvatarWrapper
 
 			foreach (ModelMesh mesh in model.Meshes)
 			{
-				Matrix[] AbsoluteBoneTransforms2 = new Matrix[ model.Bones.Count];
-				model.CopyAbsoluteBoneTransformsTo(AbsoluteBoneTransforms2);
-				Matrix meshoff = AbsoluteBoneTransforms2[mesh.ParentBone.Index];
+				Matrix meshoff = AbsoluteBoneTransforms[mesh.ParentBone.Index];
 				foreach (ModelMeshPart meshpart in mesh.MeshParts)
 				{
 					LightingEffect l = meshpart.Effect as LightingEffect;

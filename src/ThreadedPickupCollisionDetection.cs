@@ -59,7 +59,7 @@ namespace AvatarWrapper
 
         public static void StartThread()
         {
-            //If the thread is running, wake it to end and wait for it (after SetData: it reads the data once more)
+            //If the thread is running (or has ended after Free), wake it to end and wait for it
             if (isThreadAlive)
             {
                 isThreadAlive = false;
@@ -88,7 +88,9 @@ namespace AvatarWrapper
             while (Kill == false)
             {
                 Event.WaitOne();
-                
+                if (Kill)
+                    break;
+
                 for (int i = 0; i < quadrants[SelectedQuadIndex].pickups.Count; i++)
                 {
                     if (quadrants[SelectedQuadIndex].pickups[i].UpdatePlayerCollisions(PlayerPosition))
@@ -104,7 +106,6 @@ namespace AvatarWrapper
                     }
                 }                    
             }
-            thread = null;
         }
     }
 }

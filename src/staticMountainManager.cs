@@ -51,6 +51,7 @@ namespace AvatarWrapper
             while (!killUpdate)
             {
                 Thread.Sleep(500);
+                lock (loaderStates)
                 if (loaderStates[currentWorkerThread].isDone == true)
                 {
                     if (currentWorkerThread + 1 < numMountains)
@@ -132,6 +133,7 @@ namespace AvatarWrapper
         public static List<Quadrant> GetMountainQuadrants(LevelEnviron env)
         {
             int i = (int)env;
+            lock (loaderStates)
             if (loaderStates[i].isDone == false)
             {
                 if (currentWorkerThread != i)

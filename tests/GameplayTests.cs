@@ -181,7 +181,7 @@ namespace AvatarWrapper.Tests
         }
 
         [Fact]
-        public void PickupsAreTakenOnceAndARestartedThreadFindsThemAgain()
+        public void PickupsAreTakenOnceAndARestartedThreadFindsThemAgainAlsoAfterFree()
         {
             LanvaVikPickup pickup = new LanvaVikPickup(new Vector3(10, 0, 0), true);
             Assert.Equal(new[] { false, true, false }, new[] { 100, 12, 10 }.Select(x => pickup.UpdatePlayerCollisions(new Vector3(x, 0, 0))));
@@ -203,6 +203,14 @@ namespace AvatarWrapper.Tests
                     Thread.Sleep(1);
                 Assert.Equal(1, PickupThread.CurCollisionIndex);
             }
+
+            // The level is left (Free) and the thread woken once more: it ends, and the next start runs.
+            Thread freed = GameHarness.GetStatic<Thread>(typeof(PickupThread), "thread");
+            PickupThread.Free();
+            PickupThread.Event.Set();
+            Assert.True(freed.Join(2000), "the freed pickup thread ends");
+            PickupThread.SetData(new List<Quadrant> { new Quadrant { pickups = new List<LanvaVikPickup>() } });
+            PickupThread.StartThread();
         }
 
         [Fact]

@@ -72,7 +72,7 @@ namespace AvatarWrapper.Tests
         }
 
         [Fact]
-        public void LevelEndUnlocksTheAwardForTheScoreAndTheAwardsScreenListsItAfterARestart()
+        public void LevelEndUnlocksTheAwardsForTheScoreAndTheAwardsScreenListsThemAfterARestart()
         {
             GameHarness game = new GameHarness(paid: true).StartToMainMenu();
             EndLevel(game, LevelEnviron.Matterhorn, 5);
@@ -81,7 +81,7 @@ namespace AvatarWrapper.Tests
 
             game = new GameHarness(game.StorageFolder, paid: true).StartToMainMenu();
             game.SelectMainMenuEntry("Awards");
-            game.TickUntil(() => game.Screen.Contains("Awardments Unlocked: 1 / 8"), "Awards screen");
+            game.TickUntil(() => game.Screen.Contains("Awardments Unlocked: 3 / 8"), "Awards screen");
             Assert.Contains("MAN-boy award (4a)", game.Screen);
             Assert.Contains("Completed by Player1", game.Screen);
         }
@@ -125,18 +125,19 @@ namespace AvatarWrapper.Tests
         }
 
         [Fact]
-        public void UnlockAwardFromPointsUnlocksTheHighestAwardNotYetEarnedOnePerCall()
+        public void UnlockAwardFromPointsUnlocksEveryAwardTheScoreReachesOnce()
         {
             GameHarness game = new GameHarness();
             game.TickUntil(() => NetworkStateManagementGame.MenuContentLoaded, "content loaded");
 
-            AwardComponent.UnlockAwardFromPoints(12, PlayerIndex.One, "Player1");
+            AwardComponent.UnlockAwardFromPoints(4, PlayerIndex.One, "Player1");
             AwardComponent.UnlockAwardFromPoints(12, PlayerIndex.One, "Player1");
             AwardComponent.UnlockAwardFromPoints(-1, PlayerIndex.One, "Player1");
 
             List<string> got = AwardComponent.AwardList.FindAll(a => a.HasGotten).ConvertAll(a => a.Title);
-            Assert.Equal(new[] { "Pipe and\nSlippers", "Golden Armpit" }, got);
-            Assert.Equal(6, AwardComponent.GetRemainingAwards());
+            Assert.Equal(new[] { "Naked Stench", "Close to\nNature", "MAN-boy award", "Pipe and\nSlippers", "Golden Armpit" }, got);
+            Assert.Equal(3, AwardComponent.GetRemainingAwards());
+            Assert.Equal(5, GameHarness.GetStatic<System.Collections.IList>(typeof(AwardComponent), "awardPopUps").Count);
         }
     }
 }
