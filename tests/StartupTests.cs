@@ -24,7 +24,7 @@ namespace AvatarWrapper.Tests
         public void APressHeldOverSeveralFramesSkipsTheSplashOnce()
         {
             GameHarness game = new GameHarness();
-            game.TickUntil(() => game.Find<SplashScreen>() != null && game.Find<SplashScreen>().IsActive, "splash");
+            game.TickUntilActive<SplashScreen>("splash");
             InputFeed.Press(Buttons.A);
             HashSet<LoadingScreen> loaders = new HashSet<LoadingScreen>();
             for (int i = 0; i < InputFeed.HoldFrames + 2; i++)
