@@ -1,435 +1,383 @@
 using System;
-using System.Collections.Generic;
-using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework;
-
+using Microsoft.Xna.Framework.Input;
 
 namespace AvatarWrapper
 {
-	public static class LogicalGamer
-	{
-	    private readonly static PlayerIndex[] playerIndices = new PlayerIndex[] { PlayerIndex.One, PlayerIndex.Two, PlayerIndex.Three, PlayerIndex.Four };
+    /// <summary>
+    /// Contains input control states.
+    /// </summary>
+    public class Control
+    {
+        //input card:
+        public static PlayerIndex ControllingPlayer = PlayerIndex.One;
+        public static ControllingDevice CurrentControllingDevice = ControllingDevice.GamePad;
 
-		public static PlayerIndex GetPlayerIndex(LogicalGamerIndex index)
-		{
-			return playerIndices[(int)index];
-		}
+        //---------------------------
+        // who's usage:
 
-		public static void SetPlayerIndex(LogicalGamerIndex gamerIndex, PlayerIndex playerIndex)
-		{
-			playerIndices[(int)gamerIndex] = playerIndex;
-		}
-	}
+        /// <summary>
+        /// the input state of the current frame.
+        /// </summary>
+        private static GamePadState gamePadState;
+        private static GamePadState prevGamePadState;
+        private static KeyboardState keyboardState;
+        private static KeyboardState prevKeyboardState;
 
-	//Class used to manage buttons
-	class MovementHandler_Buttons
-	{
-		private Buttons button;
-		private System.TimeSpan firstDelay = TimeSpan.FromSeconds(0.5);
-		private System.TimeSpan secondDelay = TimeSpan.FromSeconds(0.1);
-		GamePadState prevGamePadState;
-		bool activeThisFrame;
-		public bool ShowAnyActivity = false;
+        private static MovementHandlerWrapper movementHandler;
 
-		public MovementHandler_Buttons(Buttons ButtonToHandle, TimeSpan FirstDelay, TimeSpan SecondDelay)
-		{
-			button = ButtonToHandle;
-			firstDelay = FirstDelay;
-			secondDelay = SecondDelay;
-		}
+        //---------
+        // functions
+        //---------
 
-		public Buttons Button
-		{
-			get{return button;}
-		}
-
-
-
-		int firstTime;
-		bool setFirstTime = false;
-
-		int secondTime;
-		public bool IsActive
-		{
-			get
-			{
-				if (!ShowAnyActivity) return activeThisFrame;
-				else return activeAtAll;
-
-			}
-			set
-			{
-				activeThisFrame = value;
-				activeAtAll = value;
-			}
-		}
-
-		bool activeAtAll = false;
-
-		public void Update(GamePadState gamePad)
-		{
-			activeThisFrame = false;
-			activeAtAll = false;
-
-			if(gamePad.IsButtonDown(button))
-			{
-				if(setFirstTime == false)
-				{
-					firstTime = Environment.TickCount;
-					setFirstTime = true;
-				}
-
-
-				if(prevGamePadState.IsButtonUp(button))
-				{
-					activeThisFrame = true;
-				}
-				else
-				{
-					if(Environment.TickCount >= firstTime + firstDelay.TotalMilliseconds &&
-						Environment.TickCount >= secondTime + secondDelay.TotalMilliseconds)
-					{
-						secondTime = Environment.TickCount;
-						activeThisFrame = true;
-					}
-				}
-
-				activeAtAll = true;
-			}
-			else
-			{
-				setFirstTime = false;
-				activeThisFrame = false;
-				activeAtAll = false;
-			}
-
-			prevGamePadState = gamePad;
-		}
-	}
-
-	//Class used to manage keys on the keyboard
-	class MovementHandler_Keys
-	{
-		Keys key;
-		System.TimeSpan firstDelay = TimeSpan.FromSeconds(0.5);
-		System.TimeSpan secondDelay = TimeSpan.FromSeconds(0.1);
-		KeyboardState prevKeyboardState;
-		bool activeThisFrame;
-		public bool ShowAnyActivity = false;
-
-		public MovementHandler_Keys(Keys KeyToHandle, TimeSpan FirstDelay, TimeSpan SecondDelay)
-		{
-			key = KeyToHandle;
-			firstDelay = FirstDelay;
-			secondDelay = SecondDelay;
-		}
-
-		public Keys Key
-		{
-			get{return key;}
-		}
-
-		bool activeAtAll = false;
-		public bool IsActive
-		{
-			get
-			{
-				if(!ShowAnyActivity)return activeThisFrame;
-				else return activeAtAll;
-			}
-		}
-
-
-
-		int firstTime;
-		bool setFirstTime = false;
-		int secondTime;
-		public void Update(KeyboardState keyboard)
-		{
-			activeThisFrame = false;
-			activeAtAll = false;
-
-			if(keyboard.IsKeyDown(Key))
-			{
-				activeAtAll = true;
-				if(setFirstTime == false)
-				{
-					firstTime = Environment.TickCount;
-					setFirstTime = true;
-				}
-
-
-				if(prevKeyboardState.IsKeyUp(Key))
-				{
-					activeThisFrame = true;
-				}
-				else
-				{
-					if(Environment.TickCount >= firstTime + firstDelay.TotalMilliseconds &&
-						Environment.TickCount >= secondTime + secondDelay.TotalMilliseconds)
-					{
-						secondTime = Environment.TickCount;
-						activeThisFrame = true;
-					}
-				}
-			}
-			else
-			{
-				setFirstTime = false;
-				activeThisFrame = false;
-				activeAtAll = false;
-			}
-
-			prevKeyboardState = keyboard;
-		}
-	}
-
-	//Class used to manage dualbuttons on the gamepad
-	class MovementHandler_DualButtons
-	{
-		public Buttons Button1;
-		public Buttons Button2;
-
-		System.TimeSpan firstDelay = TimeSpan.FromSeconds(0.5);
-		System.TimeSpan secondDelay = TimeSpan.FromSeconds(0.1);
-
-		MovementHandler_Buttons mh1, mh2;
-
-		bool haveCanceled = false;
-
-		public MovementHandler_DualButtons(Buttons b1, Buttons b2)
-		{
-			Button1 = b1;
-			Button2 = b2;
-			mh1 = new MovementHandler_Buttons(Button1, TimeSpan.FromSeconds(0.5), TimeSpan.FromSeconds(0.1));
-			mh2 = new MovementHandler_Buttons(Button2, TimeSpan.FromSeconds(0.5), TimeSpan.FromSeconds(0.1));
-		}
-
-		int firstTime;
-		bool setFirstTime = false;
-		int secondTime;
-		bool activeThisFrame;
-		public bool ActiveThisFrame
-		{
-			get
-			{
-				if(!ShowAnyActivity) return activeThisFrame;
-				else return activeAtAll;
-			}
-		}
-		bool activeAtAll = false;
-		public bool ShowAnyActivity = false;
-		
-		bool BothDownLastFrame = false;
-		public bool Update(GamePadState gamePad)
-		{
-			mh1.ShowAnyActivity = ShowAnyActivity;
-			mh2.ShowAnyActivity = ShowAnyActivity;
-
-			bool retVal = false;
-			activeThisFrame = false;
-			activeAtAll = false;
-			mh1.Update(gamePad);
-			mh2.Update(gamePad);		
-
-			if(mh1.IsActive && mh2.IsActive)
-			{
-				retVal = true;
-				activeAtAll = true;
-				if(haveCanceled == false)
-				{
-					haveCanceled = true;
-				}
-
-				if(setFirstTime == false)
-				{
-					firstTime = Environment.TickCount;
-					setFirstTime = true;
-				}
-
-				if(BothDownLastFrame == false)
-				{
-					activeThisFrame = true;
-				}
-				else
-				{
-					if(Environment.TickCount >= firstTime + firstDelay.TotalMilliseconds &&
-						Environment.TickCount >= secondTime + secondDelay.TotalMilliseconds)
-					{
-						secondTime = Environment.TickCount;
-						activeThisFrame = true;
-					}
-				}
-
-				BothDownLastFrame = true;
-			}
-			else
-			{
-				haveCanceled = false;
-				setFirstTime = false;
-				retVal = false;
-				BothDownLastFrame = false;
-			}
-			return retVal;
-		}
-	}
-
-
-
-
-    //This is the wrapper used to set up all the buttons and keys
-	class MovementHandlerWrapper
-	{
-		List<MovementHandler_Buttons> button_handlers = new List<MovementHandler_Buttons>();
-
-		List<MovementHandler_Keys> key_handlers = new List<MovementHandler_Keys>();
-
-		List<MovementHandler_DualButtons> dualButtons = new List<MovementHandler_DualButtons>();
-
-		TimeSpan fDelay, nDelay;
-		public MovementHandlerWrapper()
-		{}
-
-		public MovementHandlerWrapper(TimeSpan firstDelay, TimeSpan secondDelay)
-		{
-			fDelay = firstDelay;
-			nDelay = secondDelay;
-		}
-
-		public void Add(Buttons button, TimeSpan firstDelay, TimeSpan secondDelay)
-		{
-			button_handlers.Add(new MovementHandler_Buttons(button, firstDelay, secondDelay));
-		}
-
-		public void Add(Buttons button)
-		{
-			button_handlers.Add(new MovementHandler_Buttons(button, fDelay, nDelay));
-		}
-
-		public void Add(Buttons button1, Buttons button2)
-		{
-			dualButtons.Add(new MovementHandler_DualButtons(button1, button2));
-		}
-
-
-		public bool IsActive(Buttons button)
-		{
-			foreach(MovementHandler_Buttons b in button_handlers)
-			{
-				if(b.Button == button)
-				{
-					return b.IsActive;
-				}
-			}
-			return false;			
-		}
-
-		public bool IsActive(Buttons button1, Buttons button2)
-		{
-			foreach(MovementHandler_DualButtons b in dualButtons)
-			{
-				if((b.Button1 == button1 && b.Button2 == button2)||
-					(b.Button1 == button2 && b.Button2 == button1))
-				{
-					if(b.ActiveThisFrame)
-					{
-						return true;
-					}
-				}
-			}
-			return false;	
-		}
-
-
-
-		public void Add(Keys key, TimeSpan firstDelay, TimeSpan secondDelay)
-		{
-			key_handlers.Add(new MovementHandler_Keys(key, firstDelay, secondDelay));
-		}
-
-
-		public void Add(Keys key)
-		{
-			key_handlers.Add(new MovementHandler_Keys(key, fDelay, nDelay));
-		}
-
-		public bool IsActive(Keys key)
-		{
-			foreach(MovementHandler_Keys k in key_handlers)
-			{
-				if(k.Key == key)
-				{
-					return k.IsActive;
-				}
-			}
-			return false;
-		}
-
-		public bool ShowAnyActivity
-		{
-			set
-			{
-				foreach(MovementHandler_Buttons b in button_handlers)
-				{
-					b.ShowAnyActivity = value;
-				}
-				foreach(MovementHandler_Keys k in key_handlers)
-				{
-					k.ShowAnyActivity = value;
-				}
-				foreach(MovementHandler_DualButtons db in dualButtons)
-				{
-					db.ShowAnyActivity = value;
-				}
-			}
+        public static void Init()
+        {
+            SetDefaultKeyBindings();
         }
 
-		public void Update(GamePadState gamePad)
-		{
-			//This is done to ensure that single-buttons are blocked. Otherwise one would obtain
-			//the *individual* button event whenever a dual button event occured.
-
-			foreach(MovementHandler_Buttons b in button_handlers)
-			{
-				b.Update(gamePad);
-			}
-			foreach(MovementHandler_DualButtons d in dualButtons)
-			{
-				bool handled = d.Update(gamePad);
-				if(handled)
-				{
-					foreach(MovementHandler_Buttons b in button_handlers)
-					{
-						if(b.Button == d.Button1 || b.Button == d.Button2)
-						{
-							b.IsActive = false;
-						}
-					}
-				}
-			}
-		}
-
-		public void Update(KeyboardState keyboard)
-		{
-			foreach(MovementHandler_Keys k in key_handlers)
-			{
-				k.Update(keyboard);
-			}
-		}
-	}
-
-
-
-    public class ControlManager : GameComponent
-    {
-        public ControlManager(Game g)
-            : base(g)
-        { }
-
-        public override void Update(GameTime gameTime)
+        public static void SetDefaultKeyBindings()
         {
-            base.Update(gameTime);
-            Control.Update();
+            movementHandler = new MovementHandlerWrapper(TimeSpan.FromSeconds(0.50), TimeSpan.FromSeconds(0.25));
+
+            //4-directional movement
+            movementHandler.Add(Buttons.LeftThumbstickUp);
+            movementHandler.Add(Buttons.LeftThumbstickDown);
+            movementHandler.Add(Buttons.LeftThumbstickLeft);
+            movementHandler.Add(Buttons.LeftThumbstickRight);
+            movementHandler.Add(Buttons.LeftThumbstickUp, Buttons.LeftThumbstickLeft);
+            movementHandler.Add(Buttons.LeftThumbstickUp, Buttons.LeftThumbstickRight);
+            movementHandler.Add(Buttons.LeftThumbstickDown, Buttons.LeftThumbstickLeft);
+            movementHandler.Add(Buttons.LeftThumbstickDown, Buttons.LeftThumbstickRight);
+
+            movementHandler.Add(Buttons.DPadUp);
+            movementHandler.Add(Buttons.DPadDown);
+            movementHandler.Add(Buttons.DPadLeft);
+            movementHandler.Add(Buttons.DPadRight);
+            movementHandler.Add(Buttons.DPadUp, Buttons.DPadLeft);
+            movementHandler.Add(Buttons.DPadUp, Buttons.DPadRight);
+            movementHandler.Add(Buttons.DPadDown, Buttons.DPadLeft);
+            movementHandler.Add(Buttons.DPadDown, Buttons.DPadRight);
+
+            //actions
+            movementHandler.Add(Buttons.A);
+            movementHandler.Add(Buttons.B);
+            movementHandler.Add(Buttons.X);
+            movementHandler.Add(Buttons.Y);
+            movementHandler.Add(Buttons.Start);
+            movementHandler.Add(Buttons.Back);
+            movementHandler.Add(Buttons.RightThumbstickUp);
+            movementHandler.Add(Buttons.RightThumbstickDown);
+            movementHandler.Add(Buttons.RightStick);
+            movementHandler.Add(Buttons.LeftShoulder);
+            movementHandler.Add(Buttons.RightShoulder);
+            movementHandler.Add(Buttons.LeftStick);
+
+            switch (Control.CurrentControllingDevice)
+            {
+                default://Gamepad
+                    break;
+
+                case ControllingDevice.USBKeyboard:
+                    //4-directional movement
+                    movementHandler.Add(Keys.NumPad1);
+                    movementHandler.Add(Keys.NumPad2);
+                    movementHandler.Add(Keys.NumPad3);
+                    movementHandler.Add(Keys.NumPad4);
+                    movementHandler.Add(Keys.NumPad5);
+                    movementHandler.Add(Keys.NumPad6);
+                    movementHandler.Add(Keys.NumPad7);
+                    movementHandler.Add(Keys.NumPad8);
+                    movementHandler.Add(Keys.NumPad9);
+                    movementHandler.Add(Keys.NumPad0);
+                    movementHandler.Add(Keys.Enter);
+                    movementHandler.Add(Keys.Add);
+                    movementHandler.Add(Keys.Subtract);
+                    movementHandler.Add(Keys.Multiply);
+                    movementHandler.Add(Keys.Divide);
+                    movementHandler.Add(Keys.Decimal);
+                    movementHandler.Add(Keys.PageUp);
+                    movementHandler.Add(Keys.PageDown);
+                    movementHandler.Add(Keys.End);
+                    movementHandler.Add(Keys.Up);
+                    movementHandler.Add(Keys.Down);
+                    movementHandler.Add(Keys.Left);
+                    movementHandler.Add(Keys.Right);
+                    movementHandler.Add(Keys.A);
+                    movementHandler.Add(Keys.S);
+                    movementHandler.Add(Keys.X);
+                    movementHandler.Add(Keys.Y);
+                    break;
+
+                case ControllingDevice.ChatPad:
+                    //4-directional movement
+                    movementHandler.Add(Keys.W);
+                    movementHandler.Add(Keys.E);
+                    movementHandler.Add(Keys.R);
+                    movementHandler.Add(Keys.S);
+                    movementHandler.Add(Keys.D);
+                    movementHandler.Add(Keys.F);
+                    movementHandler.Add(Keys.Z);
+                    movementHandler.Add(Keys.X);
+                    movementHandler.Add(Keys.C);
+                    break;
+            }
+        }
+
+        private static ControlInput curControlInput;
+        private static ControlInput lastInput;
+
+        public static ControlInput Input
+        {
+            get { return curControlInput; }
+        }
+
+        public static ControlInput LastInput
+        {
+            get { return lastInput; }
+        }
+
+        private static ControlInput ci;
+
+        public static void Update()
+        {
+            lastInput = ci;
+            ci = new ControlInput();
+
+            prevGamePadState = gamePadState;
+            prevKeyboardState = keyboardState;
+
+            gamePadState = GamePad.GetState(ControllingPlayer);
+
+            if (Control.CurrentControllingDevice == ControllingDevice.ChatPad)
+            {
+                keyboardState = Keyboard.GetState(ControllingPlayer);
+            }
+            else
+            {
+                keyboardState = Keyboard.GetState();
+            }
+
+            if (movementHandler != null)
+            {
+                movementHandler.Update(gamePadState);
+                movementHandler.Update(keyboardState);
+
+                movementHandler.ShowAnyActivity = false;
+
+                Vector2? padDir = GetDirection_Thumbstick();
+                if (padDir != null)
+                    ci.Velocity = (Vector2)padDir;
+
+                Vector2? keyDir = GetDirection_Keyboard();
+                if (keyDir != null)
+                    ci.Velocity = (Vector2)keyDir;
+
+                movementHandler.ShowAnyActivity = true;
+
+                padDir = GetDirection_Thumbstick();
+                if (padDir != null)
+                    ci.dir = (Vector2)padDir;
+
+                keyDir = GetDirection_Keyboard();
+                if (keyDir != null)
+                    ci.dir = (Vector2)keyDir;
+
+                if (movementHandler.IsActive(Buttons.A))
+                    ci.buttondown_A = true;
+
+                if (movementHandler.IsActive(Buttons.X))
+                    ci.buttondown_X = true;
+
+                if (movementHandler.IsActive(Keys.NumPad0))
+                    ci.buttondown_X = true;
+
+                movementHandler.ShowAnyActivity = false;
+
+                if (movementHandler.IsActive(Buttons.A))
+                    ci.buttonhit_A = true;
+
+                if (movementHandler.IsActive(Buttons.B))
+                    ci.buttonhit_B = true;
+
+                if (movementHandler.IsActive(Buttons.X))
+                    ci.buttonhit_X = true;
+
+                if (movementHandler.IsActive(Buttons.Y))
+                    ci.buttonhit_Y = true;
+
+                if (movementHandler.IsActive(Buttons.Start))
+                    ci.buttonhit_start = true;
+
+                if (movementHandler.IsActive(Buttons.Back))
+                    ci.buttonhit_select = true;
+
+                if (movementHandler.IsActive(Buttons.LeftStick))
+                    ci.buttonhit_leftstick = true;
+
+                if (movementHandler.IsActive(Buttons.RightThumbstickUp))//PageUp
+                    ci.buttonhit_zoomin = true;
+
+                if (movementHandler.IsActive(Buttons.RightThumbstickDown))//PageDown
+                    ci.buttonht_zoomout = true;
+
+                if (movementHandler.IsActive(Buttons.RightStick))//End
+                    ci.buttonhit_zoomdefault = true;
+
+                if (movementHandler.IsActive(Buttons.LeftShoulder))
+                    ci.buttonhit_leftshoulder = true;
+
+                if (movementHandler.IsActive(Buttons.RightShoulder))
+                    ci.buttonhit_rightshoulder = true;
+
+                switch (Control.CurrentControllingDevice)
+                {
+                    default://Gamepad
+                        break;
+
+                    case ControllingDevice.USBKeyboard:
+                        if (movementHandler.IsActive(Keys.NumPad5) || movementHandler.IsActive(Keys.Enter) || movementHandler.IsActive(Keys.A))//camera reset
+                            ci.buttonhit_A = true;
+
+                        if (movementHandler.IsActive(Keys.Decimal) || movementHandler.IsActive(Keys.S))
+                            ci.buttonhit_B = true;
+
+                        if (movementHandler.IsActive(Keys.NumPad0) || movementHandler.IsActive(Keys.X))
+                            ci.buttonhit_X = true;
+
+                        if (movementHandler.IsActive(Keys.Divide) || movementHandler.IsActive(Keys.Y))
+                            ci.buttonhit_Y = true;
+
+                        if (movementHandler.IsActive(Keys.Multiply))//Start
+                            ci.buttonhit_start = true;
+
+                        if (movementHandler.IsActive(Keys.Subtract))
+                            ci.buttonhit_select = true;
+
+                        if (movementHandler.IsActive(Keys.PageUp))
+                            ci.buttonhit_zoomin = true;
+
+                        if (movementHandler.IsActive(Keys.PageDown))
+                            ci.buttonht_zoomout = true;
+
+                        if (movementHandler.IsActive(Keys.End))
+                            ci.buttonhit_zoomdefault = true;
+
+                        break;
+
+                    case ControllingDevice.ChatPad:
+                        if (movementHandler.IsActive(Keys.D))//camera reset
+                            ci.buttonhit_A = true;
+                        break;
+                }
+            }
+
+            curControlInput = ci;
+        }
+
+        private static Vector2? GetDirection_Thumbstick()
+        {
+            Vector2? direction = null;
+
+            if (movementHandler.IsActive(Buttons.LeftThumbstickUp))
+                direction = Vector2.UnitY;
+            if (movementHandler.IsActive(Buttons.LeftThumbstickDown))
+                direction = -Vector2.UnitY;
+            if (movementHandler.IsActive(Buttons.LeftThumbstickLeft))
+                direction = -Vector2.UnitX;
+            if (movementHandler.IsActive(Buttons.LeftThumbstickRight))
+                direction = Vector2.UnitX;
+            if (movementHandler.IsActive(Buttons.LeftThumbstickUp, Buttons.LeftThumbstickRight))
+                direction = Vector2.UnitY + Vector2.UnitX;
+            if (movementHandler.IsActive(Buttons.LeftThumbstickUp, Buttons.LeftThumbstickLeft))
+                direction = Vector2.UnitY - Vector2.UnitX;
+            if (movementHandler.IsActive(Buttons.LeftThumbstickDown, Buttons.LeftThumbstickRight))
+                direction = -Vector2.UnitY + Vector2.UnitX;
+            if (movementHandler.IsActive(Buttons.LeftThumbstickDown, Buttons.LeftThumbstickLeft))
+                direction = -Vector2.UnitY - Vector2.UnitX;
+
+            if (movementHandler.IsActive(Buttons.DPadUp))
+                direction = Vector2.UnitY;
+            if (movementHandler.IsActive(Buttons.DPadDown))
+                direction = -Vector2.UnitY;
+            if (movementHandler.IsActive(Buttons.DPadLeft))
+                direction = -Vector2.UnitX;
+            if (movementHandler.IsActive(Buttons.DPadRight))
+                direction = Vector2.UnitX;
+            if (movementHandler.IsActive(Buttons.DPadUp, Buttons.DPadRight))
+                direction = Vector2.UnitY + Vector2.UnitX;
+            if (movementHandler.IsActive(Buttons.DPadUp, Buttons.DPadLeft))
+                direction = Vector2.UnitY - Vector2.UnitX;
+            if (movementHandler.IsActive(Buttons.DPadDown, Buttons.DPadRight))
+                direction = -Vector2.UnitY + Vector2.UnitX;
+            if (movementHandler.IsActive(Buttons.DPadDown, Buttons.DPadLeft))
+                direction = -Vector2.UnitY - Vector2.UnitX;
+
+            if (direction != null)
+                direction = new Vector2(((Vector2)direction).X, -((Vector2)direction).Y);
+
+            return direction;
+        }
+
+        private static Vector2? GetDirection_Keyboard()
+        {
+            Vector2? direction = null;
+
+            switch (Control.CurrentControllingDevice)
+            {
+                default://Gamepad
+                    break;
+
+                case ControllingDevice.USBKeyboard:
+                    if (movementHandler.IsActive(Keys.NumPad8))
+                        direction = Vector2.UnitY;
+                    if (movementHandler.IsActive(Keys.NumPad2))
+                        direction = -Vector2.UnitY;
+                    if (movementHandler.IsActive(Keys.NumPad4))
+                        direction = -Vector2.UnitX;
+                    if (movementHandler.IsActive(Keys.NumPad6))
+                        direction = Vector2.UnitX;
+                    if (movementHandler.IsActive(Keys.NumPad7))
+                        direction = Vector2.UnitY - Vector2.UnitX;
+                    if (movementHandler.IsActive(Keys.NumPad9))
+                        direction = Vector2.UnitY + Vector2.UnitX;
+                    if (movementHandler.IsActive(Keys.NumPad1))
+                        direction = -Vector2.UnitY - Vector2.UnitX;
+                    if (movementHandler.IsActive(Keys.NumPad3))
+                        direction = -Vector2.UnitY + Vector2.UnitX;
+                    if (movementHandler.IsActive(Keys.Up))
+                        direction = Vector2.UnitY;
+                    if (movementHandler.IsActive(Keys.Down))
+                        direction = -Vector2.UnitY;
+                    if (movementHandler.IsActive(Keys.Left))
+                        direction = -Vector2.UnitX;
+                    if (movementHandler.IsActive(Keys.Right))
+                        direction = Vector2.UnitX;
+                    break;
+
+                case ControllingDevice.ChatPad:
+                    if (movementHandler.IsActive(Keys.E))
+                        direction = Vector2.UnitY;
+                    if (movementHandler.IsActive(Keys.X))
+                        direction = -Vector2.UnitY;
+                    if (movementHandler.IsActive(Keys.S))
+                        direction = -Vector2.UnitX;
+                    if (movementHandler.IsActive(Keys.F))
+                        direction = Vector2.UnitX;
+                    if (movementHandler.IsActive(Keys.W))
+                        direction = Vector2.UnitY - Vector2.UnitX;
+                    if (movementHandler.IsActive(Keys.R))
+                        direction = Vector2.UnitY + Vector2.UnitX;
+                    if (movementHandler.IsActive(Keys.Z))
+                        direction = -Vector2.UnitY - Vector2.UnitX;
+                    if (movementHandler.IsActive(Keys.C))
+                        direction = -Vector2.UnitY + Vector2.UnitX;
+                    break;
+            }
+
+            if (direction != null)
+                direction = new Vector2(((Vector2)direction).X, -((Vector2)direction).Y);
+
+            return direction;
         }
     }
 }
