@@ -2,7 +2,7 @@ using System;
 
 namespace AvatarWrapper
 {
-    public static class BoolExetnsions
+    public static class BoolExtensions
     {
         /// <summary>
         /// This will extend the System.Bool class,
