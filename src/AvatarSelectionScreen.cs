@@ -71,10 +71,10 @@ namespace AvatarWrapper
 
             if (IsVisible)
             {
-                Vector3 gassOffset = new Vector3(0.0f, 0.5f, 0.0f);
+                Vector3 gasOffset = new Vector3(0.0f, 0.5f, 0.0f);
                 for (int i = 0; i < 1; i++)
                 {
-                    ParticleEngine.AddParticle(avatar.Position + gassOffset +
+                    ParticleEngine.AddParticle(avatar.Position + gasOffset +
                         new Vector3(
                             (float)(rand.NextDouble() - 0.5) * 0.2f,
                             (float)(rand.NextDouble() - 0.5) * 1.0f,

@@ -59,10 +59,10 @@ namespace AvatarWrapper
         static bool ContentHasLoaded = false;
 
         static ContentManager content;
-        public static void Initialize(ContentManager cntent, SpriteBatch sBatch)
+        public static void Initialize(ContentManager contentManager, SpriteBatch sBatch)
         {
             buttonList = new List<Button>();
-            content = cntent;
+            content = contentManager;
             spriteBatch = sBatch;
             Load();
         }
@@ -324,7 +324,7 @@ namespace AvatarWrapper
                     Rectangle newRect = new Rectangle((int)offsettedPosition.X, (int)offsettedPosition.Y, (int)b.size.X, (int)b.size.Y);
 
                     if (b.kind != 0)
-                        b.texture = GetTextureFromChar(b.kind);
+                        b.texture = GetTextureFromKind(b.kind);
                     if (ContentHasLoaded && spriteBatch != null)
                     {
                         spriteBatch.Begin();
@@ -382,7 +382,7 @@ namespace AvatarWrapper
             return lengths.Last();
         }
 
-        Texture2D GetTextureFromChar(int kind)
+        Texture2D GetTextureFromKind(int kind)
         {
             Texture2D result = xboxButtonA;
 

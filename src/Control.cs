@@ -218,7 +218,7 @@ namespace AvatarWrapper
                     ci.buttonhit_zoomin = true;
 
                 if (movementHandler.IsActive(Buttons.RightThumbstickDown))//PageDown
-                    ci.buttonht_zoomout = true;
+                    ci.buttonhit_zoomout = true;
 
                 if (movementHandler.IsActive(Buttons.RightStick))//End
                     ci.buttonhit_zoomdefault = true;
@@ -257,7 +257,7 @@ namespace AvatarWrapper
                             ci.buttonhit_zoomin = true;
 
                         if (movementHandler.IsActive(Keys.PageDown))
-                            ci.buttonht_zoomout = true;
+                            ci.buttonhit_zoomout = true;
 
                         if (movementHandler.IsActive(Keys.End))
                             ci.buttonhit_zoomdefault = true;

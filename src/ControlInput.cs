@@ -52,7 +52,7 @@ namespace AvatarWrapper
         /// <summary>
         /// Right thumbstick down (Page Down on a keyboard).
         /// </summary>
-        public bool buttonht_zoomout;
+        public bool buttonhit_zoomout;
         /// <summary>
         /// Right thumbstick click (End on a keyboard).
         /// </summary>

@@ -522,11 +522,11 @@ namespace AvatarWrapper
             y += (int)TransitionCurrentPosition.Y;
             Rectangle Horizontal = new Rectangle((int)x, (int)y, (int)width, thickness);
             Rectangle Vertical = new Rectangle((int)x, (int)y, thickness, (int)height);
-            Rectangle Rigth = new Rectangle((int)(x + width - thickness), (int)y, thickness, (int)height);
+            Rectangle Right = new Rectangle((int)(x + width - thickness), (int)y, thickness, (int)height);
             Rectangle Bottom = new Rectangle((int)x, (int)(y + height - thickness), (int)width, thickness);
             spriteBatch.Draw(blank, Horizontal, new Color(c, GetAlpha(c.A / 255f)));
             spriteBatch.Draw(blank, Vertical, new Color(c, GetAlpha(c.A / 255f)));
-            spriteBatch.Draw(blank, Rigth, new Color(c, GetAlpha(c.A / 255f)));
+            spriteBatch.Draw(blank, Right, new Color(c, GetAlpha(c.A / 255f)));
             spriteBatch.Draw(blank, Bottom, new Color(c, GetAlpha(c.A / 255f)));
         }
         /// <summary>

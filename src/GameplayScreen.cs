@@ -245,7 +245,7 @@ namespace AvatarWrapper
             {
                 foreach (Quadrant quad in quadrants)
                 {
-                    if (quad.moutainSlice != null)
+                    if (quad.mountainSlice != null)
                         quad.Deactivate();
                 }
                 quadrants = null;
@@ -278,10 +278,10 @@ namespace AvatarWrapper
             quadrants = new List<Quadrant>(StaticMountainManager.GetMountainQuadrants(LevelSettings.environ));
             foreach (Quadrant quad in quadrants)
             {
-                if (quad.moutainSlice == null)
+                if (quad.mountainSlice == null)
                 {
-                    quad.moutainSlice = new TriangleMeshObject(physics, quad.model, Matrix.Identity, Vector3.Zero);
-                    quad.moutainSlice.body.Immovable = true;
+                    quad.mountainSlice = new TriangleMeshObject(physics, quad.model, Matrix.Identity, Vector3.Zero);
+                    quad.mountainSlice.body.Immovable = true;
                 }
                 quad.Sync(physics);
                 quad.pickups.Clear();

@@ -7,7 +7,7 @@ namespace AvatarWrapper
 #region Integer Extension Functions
         /// <summary>
         /// This extension will return an integer
-        /// padded with zeros to the requested lenght.
+        /// padded with zeros to the requested length.
         /// Ex: Int -> 1 -> 00001
         /// <param name="integer">Integer</param>
         /// <param name="PadLength">Length of Pad</param>

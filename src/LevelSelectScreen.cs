@@ -196,32 +196,32 @@ namespace AvatarWrapper
             SpriteBatch.Begin();
             SpriteBatch.Draw(background, new Rectangle(0, 0, 1280, 720), new Color(Color.White, Alpha));
             int num = 0;
-            Texture2D __tex = null;
+            Texture2D previewTexture = null;
             Vector2 position = new Vector2();
             Color color = new Color();
             foreach (LevelSelectScreen.LevelPreview level in levelPreviews)
             {
-                __tex = level.tex != null ? level.tex : Blank;
+                previewTexture = level.tex != null ? level.tex : Blank;
                 position = new Vector2(SafeRect.Center.X + (num == 0 || num == 2 ? -175 : 175), //x
                                        SafeRect.Center.Y + (num == 0 || num == 1 ? -160 : 120));//y
                 color = Color.White;
                 SpriteBatch.Draw(frame,
-                    new Rectangle((int)(position.X - (float)__tex.Width * (float)0.5 * level.Scale - 50 * level.Scale),
-                                  (int)(position.Y - (float)__tex.Height * (float)0.5 * level.Scale - 40 * level.Scale),
-                                  (int)((float)__tex.Width * level.Scale + 100 * level.Scale),
-                                  (int)((float)__tex.Height * level.Scale + 80 * level.Scale)),
+                    new Rectangle((int)(position.X - (float)previewTexture.Width * (float)0.5 * level.Scale - 50 * level.Scale),
+                                  (int)(position.Y - (float)previewTexture.Height * (float)0.5 * level.Scale - 40 * level.Scale),
+                                  (int)((float)previewTexture.Width * level.Scale + 100 * level.Scale),
+                                  (int)((float)previewTexture.Height * level.Scale + 80 * level.Scale)),
                     new Color(color, Alpha));
-                SpriteBatch.Draw(__tex, position, null, new Color(Color.White, Alpha), 0.0f, new Vector2(__tex.Width / 2, __tex.Height / 2), level.Scale, SpriteEffects.None, 0);
+                SpriteBatch.Draw(previewTexture, position, null, new Color(Color.White, Alpha), 0.0f, new Vector2(previewTexture.Width / 2, previewTexture.Height / 2), level.Scale, SpriteEffects.None, 0);
                 color = (num == selection ? new Color(Color.Lerp(Color.OrangeRed, Color.White, MathHelper.Clamp((float)Math.Sin(Environment.TickCount * 0.0125f), 0, 1)), Alpha) : new Color(Color.Black, Alpha));
 
-                string __s = level.environ.ToString();
-                SpriteBatch.DrawString(ScreenManager.Font, __s, new Vector2(position.X, position.Y + (__tex.Height / 2) * level.Scale - 15), color,
-                                       0f, new Vector2(ScreenManager.Font.MeasureString(__s).X / 2, ScreenManager.Font.MeasureString(__s).Y / 2),
+                string name = level.environ.ToString();
+                SpriteBatch.DrawString(ScreenManager.Font, name, new Vector2(position.X, position.Y + (previewTexture.Height / 2) * level.Scale - 15), color,
+                                       0f, new Vector2(ScreenManager.Font.MeasureString(name).X / 2, ScreenManager.Font.MeasureString(name).Y / 2),
                                        level.Scale, SpriteEffects.None, 0f);
                 if ((Guide.IsTrialMode) && (level.environ != LevelEnviron.Matterhorn))
                 {
                     
-                    SpriteBatch.DrawString(ScreenManager.Font, TrialLocked, new Vector2(position.X, position.Y - (__tex.Height / 2) * level.scale + 50f), new Color(Color.Red, Alpha),
+                    SpriteBatch.DrawString(ScreenManager.Font, TrialLocked, new Vector2(position.X, position.Y - (previewTexture.Height / 2) * level.scale + 50f), new Color(Color.Red, Alpha),
                                            0f, new Vector2(ScreenManager.Font.MeasureString(TrialLocked).X / 2, ScreenManager.Font.MeasureString(TrialLocked).Y / 2),
                                            level.Scale, SpriteEffects.None, 0f);
                 }

@@ -242,13 +242,13 @@ namespace AvatarWrapper
                 return "lolwut?";
 
         }
-        void OnWantToExit(object foo, PlayerIndexEventArgs e)
+        void OnWantToExit(object sender, PlayerIndexEventArgs e)
         {
             Control.ControllingPlayer = e.PlayerIndex;
-            MessageBoxScreen confirmSignIn = new MessageBoxScreen("Are you sure you\nwant to exit?", true);
-            confirmSignIn.Accepted += ConfirmExitMessageBoxAccepted;
+            MessageBoxScreen confirmExitMessageBox = new MessageBoxScreen("Are you sure you\nwant to exit?", true);
+            confirmExitMessageBox.Accepted += ConfirmExitMessageBoxAccepted;
 
-            ScreenManager.AddScreen(confirmSignIn, e.PlayerIndex);
+            ScreenManager.AddScreen(confirmExitMessageBox, e.PlayerIndex);
         }
         protected override void OnCancel(PlayerIndex playerIndex)
         {

@@ -37,11 +37,11 @@ namespace AvatarWrapper
             return x0 * (y2 - y1) / (y0 - y1) + x1 * (y2 - y0) / (y1 - y0);
         }
 
-        public static  Vector2 AngleToV2(float angle, float lenght)
+        public static  Vector2 AngleToV2(float angle, float length)
         {
             Vector2 temp = Vector2.Zero;
-            temp.X = (float)Math.Cos(angle) * lenght;
-            temp.Y = (float)Math.Sin(angle) * lenght;
+            temp.X = (float)Math.Cos(angle) * length;
+            temp.Y = (float)Math.Sin(angle) * length;
             return temp;
         }
     }

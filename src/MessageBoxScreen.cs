@@ -25,9 +25,9 @@ namespace AvatarWrapper
 
         public event EventHandler<PlayerIndexEventArgs> Accepted;
         public event EventHandler<PlayerIndexEventArgs> Cancelled;
-        bool useageText = true;
-        string useageTextA = "continue";
-        string useageTextB = "back";
+        bool usageText = true;
+        string usageTextA = "continue";
+        string usageTextB = "back";
         float textScale = 1.0f;
 
         public static void Load(ContentManager content)
@@ -58,7 +58,7 @@ namespace AvatarWrapper
         /// </summary>
         public MessageBoxScreen(string message, bool includeUsageText)
         {
-            this.useageText = includeUsageText;
+            this.usageText = includeUsageText;
 
             this.message = message;
 
@@ -71,15 +71,15 @@ namespace AvatarWrapper
         public MessageBoxScreen(string message, string buttonAtext, string buttonBtext)
             : this(message, true)
         {
-            this.useageTextA = buttonAtext;
-            this.useageTextB = buttonBtext;
+            this.usageTextA = buttonAtext;
+            this.usageTextB = buttonBtext;
         }
 
         public MessageBoxScreen(string message, string buttonAtext, string buttonBtext, float buttonTextScale)
             : this(message, true)
         {
-            this.useageTextA = buttonAtext;
-            this.useageTextB = buttonBtext;
+            this.usageTextA = buttonAtext;
+            this.usageTextB = buttonBtext;
             this.textScale = buttonTextScale;
         }
 
@@ -147,7 +147,7 @@ namespace AvatarWrapper
             Vector2 textPosition = (viewportSize - textSize) / 2;
 
             // The background includes a border somewhat larger than the text itself.
-            if (useageText)
+            if (usageText)
                 textSize.Y = textSize.Y + 100;
 
             Rectangle backgroundRectangle = new Rectangle((int)textPosition.X - 32,
@@ -159,10 +159,10 @@ namespace AvatarWrapper
 
             spriteBatch.Begin();
 
-            Rectangle outlinbackgroundRectangle = backgroundRectangle;
-            outlinbackgroundRectangle.Inflate(5, 5);
+            Rectangle outlineBackgroundRectangle = backgroundRectangle;
+            outlineBackgroundRectangle.Inflate(5, 5);
             Color outlinecolor = new Color(150, 150, 150, TransitionAlpha);
-            DrawOutlinedBox(spriteBatch, Blank, outlinbackgroundRectangle, 10, 7, outlinecolor, outlinecolor);
+            DrawOutlinedBox(spriteBatch, Blank, outlineBackgroundRectangle, 10, 7, outlinecolor, outlinecolor);
 
             // Fade the popup alpha during transitions.
             
@@ -171,17 +171,17 @@ namespace AvatarWrapper
             // Draw the message box text.
             spriteBatch.DrawString(font, message, textPosition, color);
 
-            if (useageText)
+            if (usageText)
             {
-                int useageTextx = backgroundRectangle.Left + 20;
-                int useageTexty = backgroundRectangle.Bottom - 105;
+                int usageTextx = backgroundRectangle.Left + 20;
+                int usageTexty = backgroundRectangle.Bottom - 105;
 
-                spriteBatch.Draw(buttonA, new Rectangle(useageTextx, useageTexty, (int)(40 * textScale), (int)(40 * textScale)), color);
-                spriteBatch.DrawString(font, useageTextA, new Vector2(useageTextx + 50, useageTexty - 5), color);
-                if (this.useageTextB != "")
+                spriteBatch.Draw(buttonA, new Rectangle(usageTextx, usageTexty, (int)(40 * textScale), (int)(40 * textScale)), color);
+                spriteBatch.DrawString(font, usageTextA, new Vector2(usageTextx + 50, usageTexty - 5), color);
+                if (this.usageTextB != "")
                 {
-                    spriteBatch.Draw(buttonB, new Rectangle(useageTextx, useageTexty + 40, 40, 40), color);
-                    spriteBatch.DrawString(font, useageTextB, new Vector2(useageTextx + 50, useageTexty + 35), color);
+                    spriteBatch.Draw(buttonB, new Rectangle(usageTextx, usageTexty + 40, 40, 40), color);
+                    spriteBatch.DrawString(font, usageTextB, new Vector2(usageTextx + 50, usageTexty + 35), color);
                 }
             }
             spriteBatch.End();

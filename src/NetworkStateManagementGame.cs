@@ -50,7 +50,7 @@ namespace AvatarWrapper
             Components.Add(new RumbleComponent(this));
             Components.Add(new SoundComponent(this));
 
-            StorageComponent.OnCancel += (gonCancel, OnCancel) =>
+            StorageComponent.OnCancel += (sender, e) =>
             {
                 ThreadPool.QueueUserWorkItem
 
@@ -58,9 +58,9 @@ namespace AvatarWrapper
 
                     delegate
                     {
-                        bool didThing = false;
+                        bool messageShown = false;
                         int time = Environment.TickCount;
-                        while (didThing == false && Environment.TickCount < time + 5000)
+                        while (messageShown == false && Environment.TickCount < time + 5000)
                         {
                             Thread.Sleep(0);
                             if (!Guide.IsVisible)
@@ -69,7 +69,7 @@ namespace AvatarWrapper
                                 {
                                     Guide.BeginShowMessageBox("Storage Device", "No storage device selected! Saving will be disabled until you select a storage device from the Options menu.",
                                                             new string[] { "Continue" }, 0, MessageBoxIcon.Alert, null, null);
-                                    didThing = true;
+                                    messageShown = true;
                                 }
                                 catch { }
                             }
@@ -94,7 +94,7 @@ namespace AvatarWrapper
 
             Control.Init();
 
-            loadEvent += (load, loadargs) =>
+            loadEvent += (sender, e) =>
             {
                 MultithreadedLoading.Load(delegate
                 {

@@ -13,7 +13,7 @@ namespace AvatarWrapper
         const int QuadSizeOffset = 0;
         private BoundingBox box;
         public List<LanvaVikPickup> pickups;
-        public TriangleMeshObject moutainSlice;
+        public TriangleMeshObject mountainSlice;
         public float X;
         public float Y;
         public Vector2 Position = Vector2.Zero;
@@ -74,16 +74,16 @@ namespace AvatarWrapper
 
         public void Sync(JigLibXPhysics jiglibx)
         {
-            this.moutainSlice.JigLibX = jiglibx;
+            this.mountainSlice.JigLibX = jiglibx;
         }
 
         public void Activate()
         {
             if (!this.IsActive)
             {
-                this.moutainSlice.body.SetActive();
-                this.moutainSlice.body.EnableBody();
-                JigLibX.Physics.PhysicsSystem.CurrentPhysicsSystem.CollisionSystem.AddCollisionSkin(this.moutainSlice.collision);
+                this.mountainSlice.body.SetActive();
+                this.mountainSlice.body.EnableBody();
+                JigLibX.Physics.PhysicsSystem.CurrentPhysicsSystem.CollisionSystem.AddCollisionSkin(this.mountainSlice.collision);
                 IsActive = true;
             }
         }
@@ -92,10 +92,10 @@ namespace AvatarWrapper
         {
             if (this.IsActive)
             {
-                this.moutainSlice.body.DisableBody();
-                this.moutainSlice.body.SetInactive();
+                this.mountainSlice.body.DisableBody();
+                this.mountainSlice.body.SetInactive();
 
-                JigLibX.Physics.PhysicsSystem.CurrentPhysicsSystem.CollisionSystem.RemoveCollisionSkin(this.moutainSlice.collision);
+                JigLibX.Physics.PhysicsSystem.CurrentPhysicsSystem.CollisionSystem.RemoveCollisionSkin(this.mountainSlice.collision);
                 IsActive = false;
             }
         }

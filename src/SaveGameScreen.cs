@@ -105,7 +105,7 @@ namespace AvatarWrapper
         private float rot;
         private void SaveOperation(object state)
         {
-            saveSucessful = true;
+            saveSuccessful = true;
             try
             {
                 if (saveOperation != null)
@@ -116,15 +116,15 @@ namespace AvatarWrapper
             catch
             {
                 // an error should have been reported to saveOperation
-                saveSucessful = false;
+                saveSuccessful = false;
             }
             saveCompleted = true;
         }
 
         private volatile bool saveCompleted = false;
-        private volatile bool saveSucessful = false;
+        private volatile bool saveSuccessful = false;
 
-        private bool checkSucessful = false;
+        private bool checkSuccessful = false;
 
         private bool startedThread = false;
 
@@ -146,13 +146,13 @@ namespace AvatarWrapper
                 ThreadPool.QueueUserWorkItem(new WaitCallback(SaveOperation));
                 timeSinceCheck = Millisecs;
             }
-            if (startedThread && !checkSucessful && Millisecs > timeSinceCheck + checkInterval.TotalMilliseconds)
+            if (startedThread && !checkSuccessful && Millisecs > timeSinceCheck + checkInterval.TotalMilliseconds)
             {
                 timeSinceCheck = Millisecs;
                 if (saveCompleted)
                 {
-                    checkSucessful = true; // we don't need to check again
-                    if (saveSucessful)
+                    checkSuccessful = true; // we don't need to check again
+                    if (saveSuccessful)
                     {
                         if (ShowSuccess == true)
                         {

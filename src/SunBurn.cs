@@ -17,7 +17,7 @@ namespace AvatarWrapper
 {
     public class SunBurn
     {
-        static Queue<AdditiveObject> addtitiveObjectQueue = new Queue<AdditiveObject>();
+        static Queue<AdditiveObject> additiveObjectQueue = new Queue<AdditiveObject>();
         static List<NonSunBurnRenderableObject> FrameObjects = new List<NonSunBurnRenderableObject>();
         static List<NonSunBurnRenderableObject> SceneObjects = new List<NonSunBurnRenderableObject>();
         public static LightingSystemManager lightingSystemManager;
@@ -161,7 +161,7 @@ namespace AvatarWrapper
 		{
 			AdditiveObject additive = new AdditiveObject(model, world, absoluteBoneTransforms, CastShadows);
 			additive.Alpha = alpha;
-			addtitiveObjectQueue.Enqueue(additive);
+			additiveObjectQueue.Enqueue(additive);
 		}
 
         public static void RenderAdditiveObjects()
@@ -175,12 +175,12 @@ namespace AvatarWrapper
             GraphicsDeviceManager.GraphicsDevice.RenderState.DestinationBlend = Blend.InverseSourceAlpha;
             GraphicsDeviceManager.GraphicsDevice.RenderState.DepthBufferWriteEnable = false;
 
-            foreach (var additive in addtitiveObjectQueue)
+            foreach (var additive in additiveObjectQueue)
             {
 
                 SubmitAlphaObject(additive.model, additive.world, additive.AbsoluteBoneTransforms, additive.CastShadows, additive.Alpha, ObjectLifeSpan.Frame);
             }
-            addtitiveObjectQueue.Clear();
+            additiveObjectQueue.Clear();
 
             GraphicsDeviceManager.GraphicsDevice.RenderState.AlphaBlendEnable = alphaBlendEnable;
             GraphicsDeviceManager.GraphicsDevice.RenderState.SourceBlend = sourceBlend;

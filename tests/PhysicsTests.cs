@@ -19,8 +19,8 @@ namespace AvatarWrapper.Tests
             Quadrant.Init();
             Quadrant slice = new Quadrant();
             slice.Load(-1, -1, 1, game.Game.Content.Load<Model>("Mountains\\Matterhorn\\Matterhorn8x8_01"));
-            slice.moutainSlice = new TriangleMeshObject(physics, slice.model, Matrix.Identity, Vector3.Zero);
-            slice.moutainSlice.body.Immovable = true;
+            slice.mountainSlice = new TriangleMeshObject(physics, slice.model, Matrix.Identity, Vector3.Zero);
+            slice.mountainSlice.body.Immovable = true;
             slice.Sync(physics);
             slice.Activate();
 
