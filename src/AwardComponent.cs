@@ -607,9 +607,9 @@ namespace AvatarWrapper
                 }
 
                 string s = "Awardments Unlocked: " + awardsGotten.ToString() + " / " + AwardComponent.AwardList.Count.ToString();
-                batch.DrawString(AwardComponent.Font, s, new Vector2(safeRect.X + safeRect.Width / 1 - AwardComponent.Font.MeasureString(s).X / 1, safeRect.Top), doColor(Color.Yellow));
+                batch.DrawString(AwardComponent.Font, s, new Vector2(safeRect.X + safeRect.Width - AwardComponent.Font.MeasureString(s).X, safeRect.Top), doColor(Color.Yellow));
                 string s3 = "Total a: " + awardsPointsGotten.ToString() + "a";
-                batch.DrawString(AwardComponent.Font, s3, new Vector2(safeRect.X + safeRect.Width / 1 - AwardComponent.Font.MeasureString(s).X / 1, safeRect.Top + 40), doColor(Color.Yellow));
+                batch.DrawString(AwardComponent.Font, s3, new Vector2(safeRect.X + safeRect.Width - AwardComponent.Font.MeasureString(s).X, safeRect.Top + 40), doColor(Color.Yellow));
                 batch.End();
 
             }

@@ -19,7 +19,7 @@ namespace AvatarWrapper
         /// </summary>
         public static string ToStringWithoutGarbage(this char c)
         {
-            return CharExtensions.charsInStringFormat[(int)c];
+            return CharExtensions.charsInStringFormat[c];
         }
     }
 }

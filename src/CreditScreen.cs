@@ -273,7 +273,7 @@ namespace AvatarWrapper
                 sb.Draw(xboxButtonA, a, btnColor);
                 sb.Draw(xboxButtonB, b, btnColor);
 
-                sb.DrawString(ScreenManager.Font, "Continue", new Vector2(p.X + xtextFromOffX, p.Y + ytextFromOffY + (int)FONT_Y_OFFSET), btnColor); 
+                sb.DrawString(ScreenManager.Font, "Continue", new Vector2(p.X + xtextFromOffX, p.Y + ytextFromOffY + FONT_Y_OFFSET), btnColor); 
 
 
 
@@ -285,7 +285,7 @@ namespace AvatarWrapper
                 sb.Draw(xboxLeftThumbstick, lThumb, btnColor);
                 sb.Draw(xboxDPad, dPad, btnColor);
 
-                sb.DrawString(ScreenManager.Font, "Move", new Vector2(p.X + xtextFromOffX, p.Y + textFromOff + (int)FONT_Y_OFFSET), btnColor); 
+                sb.DrawString(ScreenManager.Font, "Move", new Vector2(p.X + xtextFromOffX, p.Y + textFromOff + FONT_Y_OFFSET), btnColor); 
 
             }
 

@@ -38,7 +38,7 @@ namespace AvatarWrapper
 
             cylModel = content.Load<Model>("Lightning\\LightningBolt");
             effect = content.Load<Effect>("Effects\\LightningEffect");
-            effect.Parameters["tex"].SetValue(content.Load<Texture2D>("Lightning\\LightningBolt2")); ;
+            effect.Parameters["tex"].SetValue(content.Load<Texture2D>("Lightning\\LightningBolt2"));
             foreach (ModelMesh curMesh in cylModel.Meshes)
             {
                 foreach (ModelMeshPart curMMP in curMesh.MeshParts)

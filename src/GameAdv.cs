@@ -124,7 +124,7 @@ namespace AvatarWrapper
         public GameAdv(GraphicsDevice gd)
         {
             urEffect = effect.Clone(gd);
-            rt = new RenderTarget2D(gd, 600, (int)((((float)600 / (1920f * 0.75f)) * 1080f) * 0.75f), 0, SurfaceFormat.Color);
+            rt = new RenderTarget2D(gd, 600, (int)(600 / (1920f * 0.75f) * 1080f * 0.75f), 0, SurfaceFormat.Color);
         }
 
         public void DoRenderTarget(SpriteBatch sb, GraphicsDevice gd, float trans, int dir)

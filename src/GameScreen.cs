@@ -504,12 +504,11 @@ namespace AvatarWrapper
         public float GetAlpha(float maxAlpha)
         {
             float a = (TransitionAlpha / 255f);
-            float b = a;
-            if (b > maxAlpha)
-                b = maxAlpha;
-            if (b < 0f)
-                b = 0f;
-            return b;
+            if (a > maxAlpha)
+                a = maxAlpha;
+            if (a < 0f)
+                a = 0f;
+            return a;
         }
         /// <summary>
         /// Draws only the four border bars, each thickness wide and inside the given bounds,

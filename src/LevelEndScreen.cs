@@ -182,10 +182,10 @@ namespace AvatarWrapper
 
             Vector2 shift = new Vector2(SafeRect.Left + 80, SafeRect.Top);
 
-            SpriteBatch.Draw(judges, new Rectangle((int)SafeRect.Left + 50, SafeRect.Top, (int)SafeRect.Width - 70, (int)SafeRect.Height - 30), new Color(Color.White, Alpha));
+            SpriteBatch.Draw(judges, new Rectangle(SafeRect.Left + 50, SafeRect.Top, SafeRect.Width - 70, SafeRect.Height - 30), new Color(Color.White, Alpha));
 
             for (int i = 0; i < scores.Length; i++)
-                SpriteBatch.DrawInt32(ScreenManager.Font_Traktor_Large, scores[i], shift + ScoreOffsets[i] + new Vector2(0, 0), new Color(Color.White, Alpha), RotationOffsets[i], new Vector2(48, 48), .5f, SpriteEffects.None, 0);
+                SpriteBatch.DrawInt32(ScreenManager.Font_Traktor_Large, scores[i], shift + ScoreOffsets[i], new Color(Color.White, Alpha), RotationOffsets[i], new Vector2(48, 48), .5f, SpriteEffects.None, 0);
 
             SpriteBatch.End();
         }

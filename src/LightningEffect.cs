@@ -37,11 +37,9 @@ namespace AvatarWrapper
 
         public static void Draw(GameTime gameTime, Vector3 position, Vector3 camPos, Matrix view, Matrix projection)
         {
-            float multi = (float)(gameTime.ElapsedGameTime.TotalMilliseconds * 0.0625 * 0.05000000074505806);
-            int ii = 0;
+            float multi = (float)(gameTime.ElapsedGameTime.TotalMilliseconds * 0.0625 * 0.05f);
             foreach (Sprite e in sprites)
             {
-                ii++;
                 if (e.Alpha <= 0)
                     continue;
 

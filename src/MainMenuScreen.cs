@@ -62,7 +62,7 @@ namespace AvatarWrapper
 
             // Hook up menu event handlers.
             boyMenuEntry.Selected += SinglePlayerMenuEntrySelected;
-            freeplayMenuEntry.Selected += freeplayMenuEntry_Selected; ;
+            freeplayMenuEntry.Selected += freeplayMenuEntry_Selected;
             optionsMenuEntry.Selected += optionsMenuEntry_Selected;
             creditsMenuEntry.Selected += creditsMenuEntrySelected;
             exitMenuEntry.Selected += OnWantToExit;

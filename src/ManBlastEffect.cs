@@ -66,10 +66,8 @@ namespace AvatarWrapper
 
             foreach (List<manblast> list in SpriteLists)
             {
-                int ii = 0;
                 foreach (manblast e in list)
                 {
-                    ii++;
                     if (e.sprite.Alpha <= 0)
                         continue;
 

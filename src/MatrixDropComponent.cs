@@ -251,11 +251,9 @@ namespace AvatarWrapper
             spriteBatch.Begin();
             if (BinaryOn)
                 DrawBinary(spriteBatch);
-            int countofDrops = 0;
             for (int i = 0; i < matrixDrops.Count; i++)
             {
                 bool causeRemoveSymbol = false;
-                countofDrops++;
                 if (i < 0 || i > matrixDrops.Count)
                     continue;
                 SpriteFont f = MatrixFont[((int)matrixDrops[i].Position.Z)-1];

@@ -198,7 +198,7 @@ namespace AvatarWrapper
 			    if (isSelected)
 			    {
 			        float rotation = MathHelper.Clamp((float) Math.Sin(Environment.TickCount*0.004f), 0, 1);
-			        rotation = MathHelper.Clamp(rotation, (float) Math.Min(0.85f, Alpha), Alpha);
+			        rotation = MathHelper.Clamp(rotation, Math.Min(0.85f, Alpha), Alpha);
                     batch.Draw(tex, new Vector2(SafeRect.Left + 249, position.Y + 1), null, new Color(Color.Black, Alpha), 0, texCenter, rotation, SpriteEffects.None, 0);
                     batch.Draw(tex, new Vector2(SafeRect.Left + 250, position.Y), null, new Color(Color.White, Alpha), 0, texCenter, rotation, SpriteEffects.None, 0);
                     batch.Draw(tex, new Vector2(SafeRect.Right - 249, position.Y + 1), null, new Color(Color.Black, Alpha), 0, texCenter, rotation, SpriteEffects.None, 0);

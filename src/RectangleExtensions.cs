@@ -37,7 +37,7 @@ namespace AvatarWrapper
 
         public static Vector2 GetBottomCenter(this Rectangle rect)
         {
-            return new Vector2(rect.X + rect.Width / 2.0f, (float)rect.Bottom);
+            return new Vector2(rect.X + rect.Width / 2.0f, rect.Bottom);
         }
 
         public static Rectangle Lerp(Rectangle minRect, Rectangle maxRect, float amount)

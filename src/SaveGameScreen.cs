@@ -245,18 +245,15 @@ namespace AvatarWrapper
                              1,
                              SpriteEffects.None, 0);
 
-            string topMessageText = TopMessageText;
-            string messageText = MessageText;
-
-            Vector2 TitleSize = this.ScreenManager.Font.MeasureString(topMessageText);
+            Vector2 TitleSize = this.ScreenManager.Font.MeasureString(TopMessageText);
             Vector2 TitleCenter = new Vector2(TitleSize.X / 2, TitleSize.Y / 2);
-            Vector2 MessageSize = this.ScreenManager.Font.MeasureString(messageText);
+            Vector2 MessageSize = this.ScreenManager.Font.MeasureString(MessageText);
             Vector2 MessageCenter = new Vector2(MessageSize.X / 2, MessageSize.Y / 2);
 
-            SpriteBatch.DrawString(this.ScreenManager.Font, topMessageText, new Vector2((float)rect.Center.X, (float)(rect.Top + 40)),
+            SpriteBatch.DrawString(this.ScreenManager.Font, TopMessageText, new Vector2(rect.Center.X, rect.Top + 40),
                 Color.White, 0f, TitleCenter, 0.5f, SpriteEffects.None, 0f);
 
-            SpriteBatch.DrawString(this.ScreenManager.Font, messageText, new Vector2((float)rect.Center.X, (float)(rect.Bottom - 40)),
+            SpriteBatch.DrawString(this.ScreenManager.Font, MessageText, new Vector2(rect.Center.X, rect.Bottom - 40),
                 Color.White, 0f, MessageCenter, 0.5f, SpriteEffects.None, 0f);
 
 

@@ -66,7 +66,7 @@ namespace AvatarWrapper
             for (PlayerIndex ix = PlayerIndex.One; ix <= PlayerIndex.Four; ix++)
             {
                 GamePadState padstate = GamePad.GetState(ix);
-                if (padstate.IsButtonDown(Buttons.A) || padstate.IsButtonDown(Buttons.A) || 
+                if (padstate.IsButtonDown(Buttons.A) || 
                     padstate.IsButtonDown(Buttons.Y) || padstate.IsButtonDown(Buttons.X) || padstate.IsButtonDown(Buttons.Start))
                 {
                     allowinput = true;
@@ -94,7 +94,6 @@ namespace AvatarWrapper
         public override void Draw(GameTime gameTime)
         {
             ScreenManager.GraphicsDevice.Clear(ClearOptions.Target, Color.Black, 0, 0);
-            Rectangle viewportRect = ScreenManager.GraphicsDevice.Viewport.TitleSafeArea;
             matrix.Draw(gameTime);
 
             if (TransitionPosition > 0)

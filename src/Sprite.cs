@@ -149,7 +149,7 @@ namespace AvatarWrapper
                 quadEffect.Projection = Projection;
             }
 
-            Effect fx = UseCustomEffect ? customEffect : (Effect)quadEffect;
+            Effect fx = UseCustomEffect ? customEffect : quadEffect;
 
             // Each pass is begun, drawn and ended inside the effect's Begin and End, and the quad
             // is drawn once per pass; the counts of 4 vertices and 2 triangles match QuadHelper's
@@ -255,15 +255,14 @@ namespace AvatarWrapper
             Vector2 textureLowerRight = new Vector2(1.0f, 1.0f);
             for (int i = 0; i < Vertices.Length; i++)
                 Vertices[i].Normal = Normal;
-            float a = s;
             Vertices[0].Position = LowerLeft;
-            Vertices[0].TextureCoordinate = textureLowerLeft * a;
+            Vertices[0].TextureCoordinate = textureLowerLeft * s;
             Vertices[1].Position = UpperLeft;
-            Vertices[1].TextureCoordinate = textureUpperLeft*a;
+            Vertices[1].TextureCoordinate = textureUpperLeft*s;
             Vertices[2].Position = LowerRight;
-            Vertices[2].TextureCoordinate = textureLowerRight * a;
+            Vertices[2].TextureCoordinate = textureLowerRight * s;
             Vertices[3].Position = UpperRight;
-            Vertices[3].TextureCoordinate = textureUpperRight * a;
+            Vertices[3].TextureCoordinate = textureUpperRight * s;
 
             Indexes[0] = 0;
             Indexes[1] = 1;

@@ -21,8 +21,7 @@ namespace AvatarWrapper
         {
             base.Update(gameTime, otherScreenHasFocus, coveredByOtherScreen);
 
-            bool splashScreenDone = false;
-            splashScreenDone = SplashScreenGameComponent.DisplayComplete;
+            bool splashScreenDone = SplashScreenGameComponent.DisplayComplete;
 
             if (splashScreenDone)
             {
