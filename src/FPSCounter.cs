@@ -57,7 +57,7 @@ namespace AvatarWrapper
             ScreenManager
                 .screenManager
                 .SpriteBatch
-                .DrawInt32(ScreenManager.screenManager.Font, (int)FPS, new Microsoft.Xna.Framework.Vector2(1000, 0), Microsoft.Xna.Framework.Graphics.Color.White);
+                .DrawInt32(ScreenManager.screenManager.Font, (int)FPS, new Vector2(1000, 0), Microsoft.Xna.Framework.Graphics.Color.White);
             ScreenManager.screenManager.SpriteBatch.End();
         }
 

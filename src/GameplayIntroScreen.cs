@@ -138,7 +138,7 @@ namespace AvatarWrapper
 
             // Drawn at a fixed 1280x720 using the lower of the screen's transition alpha and the
             // slide's fade alpha, so both fades apply.
-            SpriteBatch.Draw(introScreens[curScreen], new Rectangle(0, 0, 1280,720),
+            SpriteBatch.Draw(introScreens[curScreen], ScreenRect,
                 new Color(Color.White, Math.Min(this.Alpha, screenTransitionAlpha)));
 
             SpriteBatch.End();

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using AvatarWrapper;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
@@ -101,7 +100,7 @@ namespace AvatarWrapper
 		{
 			base.Draw(gameTime);
 			SpriteBatch.Begin();
-			SpriteBatch.Draw(introScreens[curScreen], new Rectangle(0,0,1280, 720), new Color(Color.White, Math.Min(Alpha, screenTransitionAlpha)));
+			SpriteBatch.Draw(introScreens[curScreen], ScreenRect, new Color(Color.White, Math.Min(Alpha, screenTransitionAlpha)));
 			SpriteBatch.End();
 		}
 

@@ -194,7 +194,7 @@ namespace AvatarWrapper
             }
             ScreenManager.GraphicsDevice.Clear(Color.Black);
             SpriteBatch.Begin();
-            SpriteBatch.Draw(background, new Rectangle(0, 0, 1280, 720), new Color(Color.White, Alpha));
+            SpriteBatch.Draw(background, ScreenRect, new Color(Color.White, Alpha));
             int num = 0;
             Texture2D previewTexture = null;
             Vector2 position = new Vector2();
@@ -206,10 +206,10 @@ namespace AvatarWrapper
                                        SafeRect.Center.Y + (num == 0 || num == 1 ? -160 : 120));//y
                 color = Color.White;
                 SpriteBatch.Draw(frame,
-                    new Rectangle((int)(position.X - (float)previewTexture.Width * (float)0.5 * level.Scale - 50 * level.Scale),
-                                  (int)(position.Y - (float)previewTexture.Height * (float)0.5 * level.Scale - 40 * level.Scale),
-                                  (int)((float)previewTexture.Width * level.Scale + 100 * level.Scale),
-                                  (int)((float)previewTexture.Height * level.Scale + 80 * level.Scale)),
+                    new Rectangle((int)(position.X - previewTexture.Width * 0.5f * level.Scale - 50 * level.Scale),
+                                  (int)(position.Y - previewTexture.Height * 0.5f * level.Scale - 40 * level.Scale),
+                                  (int)(previewTexture.Width * level.Scale + 100 * level.Scale),
+                                  (int)(previewTexture.Height * level.Scale + 80 * level.Scale)),
                     new Color(color, Alpha));
                 SpriteBatch.Draw(previewTexture, position, null, new Color(Color.White, Alpha), 0.0f, new Vector2(previewTexture.Width / 2, previewTexture.Height / 2), level.Scale, SpriteEffects.None, 0);
                 color = (num == selection ? new Color(Color.Lerp(Color.OrangeRed, Color.White, MathHelper.Clamp((float)Math.Sin(Environment.TickCount * 0.0125f), 0, 1)), Alpha) : new Color(Color.Black, Alpha));

@@ -6,7 +6,7 @@ using Microsoft.Xna.Framework.GamerServices;
 
 namespace AvatarWrapper
 {
-    class NetworkStateManagementGame : Microsoft.Xna.Framework.Game
+    class NetworkStateManagementGame : Game
     {
         GraphicsDeviceManager graphics;
         ScreenManager screenManager;

@@ -160,7 +160,7 @@ namespace AvatarWrapper
         #region Handle Input
         void tellafriend_Selected(object sender, PlayerIndexEventArgs e)
         {
-            TellAFriend.BeginPrompt(e.PlayerIndex, "Hey, want to hurl your Avatar down mountains in the quest for manliness?! Check out The MANLY Game for MANLY Men! You can find it in the Indie Games section under Game Marketplace for only $1!");
+            TellAFriend.BeginPrompt(e.PlayerIndex, MainMenuScreen.TellAFriendMessage);
         }
         void buymeMenuEntry_Selected(object sender, PlayerIndexEventArgs e)
         {

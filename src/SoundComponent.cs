@@ -66,12 +66,12 @@ namespace AvatarWrapper
         {
             get
             {
-                return (int)(Microsoft.Xna.Framework.Media.MediaPlayer.Volume * 10);
+                return (int)(MediaPlayer.Volume * 10);
             }
             set
             {
                 musicCategory.SetVolume(value * 0.1f);
-                Microsoft.Xna.Framework.Media.MediaPlayer.Volume = value * 0.1f;
+                MediaPlayer.Volume = value * 0.1f;
             }
         }
 

@@ -26,7 +26,7 @@ namespace AvatarWrapper
         public static SceneState sceneState;
         public static SceneEnvironment environment;
         public static LightingSystemPreferences preferences;
-        public static SynapseGaming.LightingSystem.Rendering.SplashScreenGameComponent splashScreenGameComponent;
+        public static SplashScreenGameComponent splashScreenGameComponent;
         public static PostProcessManager postProcessManager;
         public static GraphicsDeviceManager GraphicsDeviceManager { get { return graphicsDeviceManager; } }
         
@@ -213,7 +213,7 @@ namespace AvatarWrapper
 
 		
 
-		public static void RenderMeshPart(ModelMesh mesh, ModelMeshPart meshpart, Matrix meshtoobj, Effect effect, bool setviewprojection, bool flipculling, bool allowalphatest, Matrix world, Microsoft.Xna.Framework.Matrix view, Microsoft.Xna.Framework.Matrix projection)
+		public static void RenderMeshPart(ModelMesh mesh, ModelMeshPart meshpart, Matrix meshtoobj, Effect effect, bool setviewprojection, bool flipculling, bool allowalphatest, Matrix world, Matrix view, Matrix projection)
 		{
 
 			GraphicsDevice d = graphicsDeviceManager.GraphicsDevice;
