@@ -1,5 +1,6 @@
 using System;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 
 namespace AvatarWrapper
 {
@@ -57,7 +58,7 @@ namespace AvatarWrapper
             ScreenManager
                 .screenManager
                 .SpriteBatch
-                .DrawInt32(ScreenManager.screenManager.Font, (int)FPS, new Vector2(1000, 0), Microsoft.Xna.Framework.Graphics.Color.White);
+                .DrawInt32(ScreenManager.screenManager.Font, (int)FPS, new Vector2(1000, 0), Color.White);
             ScreenManager.screenManager.SpriteBatch.End();
         }
 
